@@ -760,8 +760,7 @@ public class MyUIManager : MonoBehaviour
 
             for (int i = 0; i < BuyCoinsButtonName.Length; ++i)
             {
-                // The button name is appended to the prefab name with no "/" separator.
-                tmp = EZGUIUtil.SetUIButtonValueChangedDelegate(buycoinsName + BuyCoinsButtonName[i], ClickStockRoomBuyCoin);
+                tmp = EZGUIUtil.SetUIButtonValueChangedDelegate(buycoinsName + "/" + BuyCoinsButtonName[i], ClickStockRoomBuyCoin);
                 tmp.gameObject.layer = (int)PhysicsLayer.LAYER_StoreUI;
             }
             tmp = EZGUIUtil.SetUIButtonInvokeMethod(buycoinsName + "/BTN_BACKtoGAME", this, "DisappearStoreUI");
@@ -1413,13 +1412,13 @@ public class MyUIManager : MonoBehaviour
 
     public void ClickPause()
     {
-        // Pausing needs a running round: a state other than GState_Reset and an undecided outcome.
-        if (Main.MainMgr.GameMgr.State == EGameState.GState_Reset)
+        // Pausing needs a running round: a state other than GState_Pause and an undecided outcome.
+        if (Main.MainMgr.GameMgr.State == EGameState.GState_Pause)
         {
             return;
         }
 
-        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_Reset)
+        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_None)
         {
             return;
         }
@@ -1494,7 +1493,7 @@ public class MyUIManager : MonoBehaviour
             return;
         }
 
-        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_Reset)
+        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_None)
         {
             return;
         }
@@ -2055,14 +2054,14 @@ public class MyUIManager : MonoBehaviour
     #region PauseUI Button method.
     void ClickBackToGame()
     {
-        // Resuming is allowed only from GState_Reset with an undecided outcome.
+        // Resuming is allowed only from GState_Pause with an undecided outcome.
         // PauseUIForceReturnGame skips these checks.
-        if (Main.MainMgr.GameMgr.State != EGameState.GState_Reset)
+        if (Main.MainMgr.GameMgr.State != EGameState.GState_Pause)
         {
             return;
         }
 
-        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_Reset)
+        if (Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_None)
         {
             return;
         }
@@ -2905,16 +2904,16 @@ public class MyUIManager : MonoBehaviour
             case EtceteraFacade.SysLanguage.English:
                 tmpPath = "04.Font/" + "Font_en_tw";
                 break;
-            case EtceteraFacade.SysLanguage.TraditionalChinese:
+            case EtceteraFacade.SysLanguage.Zh_hant:
                 tmpPath = "04.Font/" + "Font_en_tw";
                 break;
-            case EtceteraFacade.SysLanguage.SimplifiedChinese:
+            case EtceteraFacade.SysLanguage.Zh_hans:
                 tmpPath = "04.Font/" + "Font_cn";
                 break;
-            case EtceteraFacade.SysLanguage.Japaneses:
+            case EtceteraFacade.SysLanguage.Japan:
                 tmpPath = "04.Font/" + "Font_ja";
                 break;
-            case EtceteraFacade.SysLanguage.Korean:
+            case EtceteraFacade.SysLanguage.Korea:
                 tmpPath = "04.Font/" + "Font_ko";
                 break;
             default:

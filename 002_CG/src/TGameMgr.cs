@@ -551,7 +551,7 @@ public class TGameMgr : MonoBehaviour {
                 if(SW_TimeUp){
                     return ;        
                 }
-                FRoleMgr.Player.PlayAni(ERoleAni.RP_Stop);      //播放Idle動畫.
+                FRoleMgr.Player.PlayAni(ERoleAni.RS_Idle);      //播放Idle動畫.
                 GameLose();
             }
         }
@@ -1454,7 +1454,7 @@ public class TGameMgr : MonoBehaviour {
         if(FRoleMgr.Player.GoalCount != FCurtStageInfo.Goal){
             return ;
         }
-        FRoleMgr.Player.PlayAni(ERoleAni.RP_Win);           //勝利.
+        FRoleMgr.Player.PlayAni(ERoleAni.RS_Victory);           //勝利.
         FRoleMgr.PlayMonsterAni(ERoleAni.RS_Dead);          //死亡.
         //如果到達關卡目標數,遊戲結束"贏".
         GameWin();

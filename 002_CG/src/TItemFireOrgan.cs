@@ -27,7 +27,7 @@ public class TItemFireOrgan : TItem
 
   private void Update()
   {
-    if(Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GME_None) return;
+    if(Main.MainMgr.GameMgr.GameOutcome != EGameOutcome.GOutcome_None) return;
 
     // While frozen only the 5-second thaw timer runs; the burn toggle pauses until the thaw calls
     // SwitchFireOrganEffect(true).

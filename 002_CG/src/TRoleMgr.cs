@@ -832,7 +832,7 @@ public class TRoleMgr : MonoBehaviour
         // GameLose more than once.
         if (Main.MainMgr.GameMgr.State == EGameState.GState_End) return;
 
-        FPlayer.PlayAni(ERoleAni.RS_Happy);
+        FPlayer.PlayAni(ERoleAni.RS_Dead);
 
         Main.MainMgr.GameMgr.GameLose();
     }

@@ -297,6 +297,12 @@ namespace Com.CG.PirateQuest
             get { return new AchievementGoal(0); }
         }
     }
+
+    [System.Serializable]
+    public struct AchievementGoalAry
+    {
+        public AchievementGoal[]    Data;
+    }
     #endregion
 
     #region Player save info.

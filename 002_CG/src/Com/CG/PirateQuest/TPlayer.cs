@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Com.CG.Library;
-using Main;
 
 namespace Com.CG.PirateQuest
 {
