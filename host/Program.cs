@@ -129,6 +129,9 @@ public static class HostShell
         if (n < 0 || n >= tiles.TileCount) {
             return "no tile " + n + " (the board has " + tiles.TileCount + ")";
         }
+        if (Camera.main == null) {
+            return "no main camera on screen";
+        }
         Vector3 p = Camera.main.WorldToScreenPoint(tiles.GetOnePosition(n));
         Touch(p.x, p.y);
         return null;

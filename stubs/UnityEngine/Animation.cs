@@ -83,6 +83,8 @@ namespace UnityEngine
             if (playAutomatically && clip != null) Play();
         }
 
+        internal override void OnEngineDisable() { Stop(); }
+
         /// <summary>Plays the default clip; false when there is none.</summary>
         public bool Play()
         {

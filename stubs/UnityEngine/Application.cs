@@ -24,7 +24,6 @@ namespace UnityEngine
     public static class Application
     {
         internal static string FLoadedLevelName = "";
-        internal static int FLoadedLevel = -1;
 
         public static RuntimePlatform platform { get { return Player.Platform; } }
         public static SystemLanguage systemLanguage { get { return Player.Language; } }
@@ -46,7 +45,6 @@ namespace UnityEngine
         public static void Quit() { Player.QuitRequested = true; }
 
         public static string loadedLevelName { get { return FLoadedLevelName; } }
-        public static int loadedLevel { get { return FLoadedLevel; } }
         public static bool isLoadingLevel { get { return World.PendingLevel != null; } }
 
         /// <summary>Loads the level at the end of this frame.</summary>

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         /// <summary>Level name to scene XML path (null, or a missing file: the level has no roots).</summary>
         public static Func<string, string> SceneFile;
-        /// <summary>Optional build order of the levels, for Application.loadedLevel and OnLevelWasLoaded(int).</summary>
-        public static string[] LevelNames;
 
         // Host settings (kept by Reset).
         public static RuntimePlatform Platform = RuntimePlatform.Android;
@@ -40,7 +38,6 @@ namespace UnityEngine
             Input.Clear();
             Input.FMouse = Vector3.zero;
             Application.FLoadedLevelName = "";
-            Application.FLoadedLevel = -1;
             QuitRequested = false;
             Resources.ClearCache();
             Exceptions.Clear();
@@ -55,7 +52,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.frameCount++;
-            World.Now = Time.frameCount * (double)Time.deltaTime;
+            World.Now = Time.frameCount * Time.Step;
             World.RunStarts();
             Physics.Step();
             World.RunUpdate("Update");
@@ -71,10 +68,22 @@ namespace UnityEngine
             Input.Clear();
         }
 
+        /// <summary>Ends the game as Unity's quit does: OnApplicationQuit to every enabled behaviour of an
+        /// active object, then every object is destroyed with OnDisable/OnDestroy.</summary>
+        public static void Shutdown()
+        {
+            foreach (GameObject go in World.Objects.ToArray())
+                foreach (Component c in go.Components.ToArray())
+                    if (c is MonoBehaviour && c.Live && !c.IsDestroyed) World.Send(c, "OnApplicationQuit");
+            foreach (GameObject go in World.Objects.ToArray())
+                if (!go.IsDestroyed && go.transform.parent == null) World.DestroyNow(go);
+            World.ProcessDestroys();
+        }
+
         /// <summary>Runs frames covering that much game time (stops early on Application.Quit).</summary>
         public static void Run(float seconds)
         {
-            int n = (int)Math.Ceiling(seconds / Time.deltaTime - 1e-4);
+            int n = (int)Math.Ceiling(seconds / Time.Step - 1e-4);
             for (int i = 0; i < n && !QuitRequested; i++) Frame();
         }
 

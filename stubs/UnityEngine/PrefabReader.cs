@@ -77,7 +77,10 @@ namespace UnityEngine
                 if (kind == "GameObject") { Build(child, go.transform, ctx, "GameObject"); continue; }
                 Type t = TypeFinder.ComponentType(kind);
                 if (t == null) throw new InvalidDataException(ctx.File + ": no component type named '" + kind + "'");
-                Component c = t == typeof(Transform) ? go.transform : go.AddComponentRaw(t);
+                // A component RequireComponent already added is the one this element describes.
+                Component c = go.GetComponent(t);
+                if (t != typeof(Transform) && (c == null || c.GetType() != t || ctx.Pending.Exists(p => ReferenceEquals(p.Key, c))))
+                    c = go.AddComponentRaw(t);
                 ctx.Pending.Add(new KeyValuePair<Component, XElement>(c, child));
             }
             return go;

@@ -1,58 +1,32 @@
 // Stand-in for Unity's rendering types (UnityEngine): Renderer, MeshRenderer, MeshFilter, Mesh,
-// Material, Texture, Texture2D, Shader, LineRenderer, Projector. Nothing is drawn; they keep the state
-// the scripts set and read.
+// Material, Texture, Texture2D, LineRenderer, Projector. Nothing is drawn; they keep the state the
+// scripts set.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        internal Shader(string name) { this.name = name; }
-        public static Shader Find(string name) { return new Shader(name); }
-    }
-
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
         internal Texture2D(string name) { this.name = name; }
     }
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
         readonly Dictionary<string, Texture> FTextures = new Dictionary<string, Texture>();
-
-        public Material(Shader shader) { this.shader = shader; }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             color = source.color;
             foreach (KeyValuePair<string, Texture> kv in source.FTextures) FTextures[kv.Key] = kv.Value;
         }
 
         internal Material(string name) { this.name = name; }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetTexture(string propertyName, Texture texture) { FTextures[propertyName] = texture; }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return FTextures.TryGetValue(propertyName, out t) ? t : null;
-        }
 
         internal override Object CloneAsset() { return new Material(this); }
     }
@@ -66,8 +40,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public bool castShadows = true;
-        public bool receiveShadows = true;
         Material FShared;
         bool FInstanced;
 
@@ -91,18 +63,6 @@ namespace UnityEngine
             }
             set { FShared = value; FInstanced = true; }
         }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return FShared == null ? new Material[0] : new Material[] { FShared }; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
     }
 
     public class MeshRenderer : Renderer { }
@@ -113,15 +73,11 @@ namespace UnityEngine
         public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
-    /// <summary>Keeps the points of the line.</summary>
+    /// <summary>Keeps the points and width of the line.</summary>
     public class LineRenderer : Renderer
     {
-        public bool useWorldSpace = true;
         public float startWidth = 1f, endWidth = 1f;
-        public Color startColor = Color.white, endColor = Color.white;
         readonly List<Vector3> FPoints = new List<Vector3>();
-
-        public int positionCount { get { return FPoints.Count; } }
 
         public void SetVertexCount(int count)
         {
@@ -130,17 +86,11 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { FPoints[index] = position; }
-        public Vector3 GetPosition(int index) { return FPoints[index]; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
     public class Projector : Behaviour
     {
         public Material material;
-        public bool orthographic;
-        public float orthographicSize = 10f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.1f, farClipPlane = 100f;
     }
 }

@@ -4,7 +4,9 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime { get { return 1f / 30f; } }
+        internal const double Step = 1.0 / 30.0;
+
+        public static float deltaTime { get { return (float)Step; } }
         public static float time { get { return (float)World.Now; } }
         public static int frameCount { get; internal set; }
     }

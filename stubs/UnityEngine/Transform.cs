@@ -24,6 +24,7 @@ namespace UnityEngine
             set
             {
                 // Keeps the world position, rotation and (roughly) scale, as Unity does.
+                if (ReferenceEquals(value, FParent)) return;
                 Vector3 pos = position;
                 Quaternion rot = rotation;
                 Vector3 scale = lossyScale;
@@ -43,7 +44,6 @@ namespace UnityEngine
             if (FParent != null) FParent.Children.Remove(this);
             FParent = p;
             if (p != null) p.Children.Add(this);
-            FLocalEulerSet = null;
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }

@@ -297,7 +297,6 @@ namespace UnityEngine
             string file = Player.SceneFile == null ? null : Player.SceneFile(name);
             if (file != null && File.Exists(file)) roots = PrefabReader.LoadScene(file);
             Application.FLoadedLevelName = name;
-            Application.FLoadedLevel = Player.LevelNames == null ? 0 : Array.IndexOf(Player.LevelNames, name);
             Spawn(roots);
             if (!first)
             {
@@ -305,7 +304,7 @@ namespace UnityEngine
                 {
                     if (go.IsDestroyed || !go.FActive) continue;
                     foreach (Component c in go.Components.ToArray())
-                        if (c is MonoBehaviour && c.Live) Send(c, "OnLevelWasLoaded", Application.FLoadedLevel, true);
+                        if (c is MonoBehaviour && c.Live) Send(c, "OnLevelWasLoaded");
                 }
             }
             if (op != null) op.Done = true;
