@@ -157,6 +157,7 @@ public static class HostShell
                 break;
             }
         }
+        Player.Shutdown();
         return 0;
     }
 }

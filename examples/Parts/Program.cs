@@ -80,7 +80,9 @@ static class Program
 		EtceteraFacade.ShowProcessBox("Loading", "Please wait...");
 		EtceteraFacade.HideProcessBox();
 		EtceteraFacade.ShowWebPage("Help", "http://example.com/help");
-		EtceteraFacade.AskForReview("Like it?", "Please rate us.", "com.example.tiles");
+		EtceteraFacade.AskForReview(1, 0, 0, "Like it?", "Please rate us.", "com.example.tiles"); // after 1 launch
+		Answer("Remind me later");
+		EtceteraFacade.AskForReview("Like it?", "Please rate us.", "com.example.tiles"); // now
 		Answer("Rate it now");
 
 		Say("GetString(1001) = " + strings.GetString(1001));

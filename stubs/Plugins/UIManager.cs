@@ -2,6 +2,7 @@
 using UnityEngine;
 
 // One UI camera and the layers whose controls it passes input to.
+[System.Serializable]
 public class EZCameraSettings
 {
 	public Camera camera;

@@ -11,9 +11,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
         /// <summary>Viewport rectangle in normalized screen coordinates.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 

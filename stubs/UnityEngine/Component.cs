@@ -1,5 +1,5 @@
 // Stand-in for Unity's Component and Behaviour (UnityEngine): the object a component sits on, its
-// shortcuts, GetComponent*, SendMessage, and Behaviour.enabled with OnEnable/OnDisable.
+// shortcuts, GetComponent*, and Behaviour.enabled with OnEnable/OnDisable.
 using System;
 
 namespace UnityEngine
@@ -33,14 +33,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return Owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return Owner.GetComponent(type); }
         public T[] GetComponents<T>() { return Owner.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return Owner.GetComponents(type); }
         public T GetComponentInChildren<T>() { return Owner.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return Owner.GetComponentInChildren(type); }
-
-        public void SendMessage(string methodName) { Owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { Owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { Owner.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { Owner.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component

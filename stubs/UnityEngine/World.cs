@@ -40,12 +40,13 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>Calls a message on a component if it has it; exceptions are logged as Unity does.</summary>
+        /// <summary>Calls a message on a component if it has it (a one-parameter method gets arg when
+        /// withArg, else its default); exceptions are logged as Unity does.</summary>
         public static bool Send(Component c, string name, object arg, bool withArg)
         {
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return false;
-            Invoke(c, m, arg);
+            Invoke(c, m, withArg ? arg : null);
             return true;
         }
 
