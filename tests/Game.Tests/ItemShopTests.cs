@@ -1,0 +1,293 @@
+using System.IO;
+using System.Linq;
+using Com.CG.PirateQuest;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Items from the bag, the pause screen and the stock room (issue 8 jobs 7, 8 and 9), and the bag
+/// and bonus rules they rest on. A fresh save owns one bomb, one drag-camera and one key-tip, and
+/// its bag is empty until the stock room equips them.
+/// </summary>
+public class ItemShopTests : World
+{
+    const string Slot = "tap Sence_GamePlay_Android/BTN_ITEM_SELECT/BTN_Item_";
+    const string Shop = "tap StockRoom_Android/BTN_ITEM_SELECT/BTN_Item_";
+
+    /// <summary>Pauses, taps the stock-room buttons given (A-I, ">" for the next page), returns and resumes.</summary>
+    static void Equip(params string[] buttons)
+    {
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM");
+        foreach (string b in buttons) {
+            Run(b == ">" ? "tap StockRoom_Android/BTN_ToRight" : Shop + b);
+        }
+        Run("tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
+    }
+
+    /// <summary>Gives the save every shop item, count items of each, as the game's debug menu does.</summary>
+    static void OwnAllItems(Main main, byte count)
+    {
+        main.DataMgr.UnlockAllPlayerItem();
+        for (int id = 16; id <= 23; id++) {
+            main.DataMgr.SetPlayerItem(id, count);
+        }
+    }
+
+    static bool Started(Main main)
+    {
+        return main.GameMgr.State == EGameState.GState_Start;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<SpriteText>().Text;
+    }
+
+    // Job 7: tapping a slot then a target uses the item.
+    [Fact]
+    public void BombFromTheBagBreaksTheRock()
+    {
+        Main main = EnterStage(4);
+        Equip("D");
+        RunUntil(() => Started(main), 3);
+
+        Run(Slot + "A", "tile 10");     // stage 4 puts its rock on tile 10
+
+        Assert.DoesNotContain("IK_Rock", Player.Show("ItemManager"));
+        Assert.Equal(0, main.DataMgr.GetPlayerBagItemCount(0));
+        Assert.Equal(1, main.DataMgr.PlayerAch(EAchievementKind.Ach_BurstRock));
+        Assert.False(main.GameMgr.UseItemRaycast);
+    }
+
+    [Fact]
+    public void BombOnIronIsNotUsedAndStaysAimed()
+    {
+        Main main = EnterStage(4);
+        Equip("D");
+        RunUntil(() => Started(main), 3);
+
+        Run(Slot + "A", "tile 5");      // an iron block
+
+        Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
+        Assert.True(main.GameMgr.UseItemRaycast);
+        Assert.Equal(0, main.DataMgr.PlayerAch(EAchievementKind.Ach_BurstRock));
+    }
+
+    [Fact]
+    public void GarlicRepelsTheGhost()
+    {
+        Main main = EnterStage(7);      // one ghost
+        OwnAllItems(main, 2);
+        Equip("A");
+        TMonster ghost = null;
+        Assert.True(RunUntil(() => Started(main) && (ghost = (TMonster)Object.FindObjectOfType(typeof(TMonster))) != null
+                                   && new Rect(0, 0, 800, 480).Contains(Camera.main.WorldToScreenPoint(ghost.transform.position)), 10));
+
+        Run(Slot + "A");
+        TouchAt(ghost.transform.position);
+
+        Assert.Equal(1, main.DataMgr.PlayerAch(EAchievementKind.Ach_KillGhost));
+        Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
+        Assert.False(ghost);
+        Assert.NotNull(Object.FindObjectOfType(typeof(TMonster)));     // a new one takes its place
+    }
+
+    [Fact]
+    public void AshKillsTheZombie()
+    {
+        Main main = EnterStage(3);      // one zombie
+        OwnAllItems(main, 2);
+        Equip("C");
+        RunUntil(() => Started(main), 3);
+        TZombie zombie = (TZombie)Object.FindObjectOfType(typeof(TZombie));
+
+        Run(Slot + "A");
+        TouchAt(zombie.transform.position);
+
+        Assert.False(zombie);
+        Assert.Equal(1, main.DataMgr.PlayerAch(EAchievementKind.Ach_KillZombie));
+        Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
+    }
+
+    [Fact]
+    public void FreezeStopsTheFireOrgan()
+    {
+        Main main = EnterStage(9);      // one fire organ
+        OwnAllItems(main, 2);
+        Equip("E");
+        RunUntil(() => Started(main), 3);
+        TItemFireOrgan organ = (TItemFireOrgan)Object.FindObjectOfType(typeof(TItemFireOrgan));
+
+        Run(Slot + "A", "tile " + organ.TileIndex);
+
+        Assert.False(organ.FireEffect.active);
+        Assert.True(organ.IceAni.active);
+        Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
+    }
+
+    [Fact]
+    public void AddTimeActsAtOnceUpToTheStageTime()
+    {
+        Main main = EnterStage(1);
+        OwnAllItems(main, 2);
+        Equip("F");
+        RunUntil(() => Started(main), 3);
+        Run("wait 2", "show Sence_GamePlay_Android/TIME_GROUP");
+        string before = Log.ToString();
+
+        Run(Slot + "A", "wait 0.5");
+
+        Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
+        Assert.False(main.GameMgr.UseItemRaycast);
+        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 1)", Player.Show("Sence_GamePlay_Android/TIME_GROUP"));     // 01:00
+        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 0)", before);
+    }
+
+    [Fact]
+    public void EmptySlotDoesNothing()
+    {
+        Main main = EnterStage(1);
+        RunUntil(() => Started(main), 3);
+
+        Run(Slot + "A");
+
+        Assert.False(main.GameMgr.UseItemRaycast);
+        Assert.Contains("Item_Select_Small_A (0, 100, 0)  PackedSprite(frame 0 hidden)", Player.Show("Sence_GamePlay_Android/BTN_ITEM_SELECT"));
+    }
+
+    // Job 8: the pause screen stops the clock; back to game runs it again.
+    [Fact]
+    public void PauseStopsTheClock()
+    {
+        Main main = EnterStage(1);
+        RunUntil(() => Started(main), 3);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE");
+        string paused = Player.Show("Sence_GamePlay_Android/TIME_GROUP");
+        Run("wait 3");
+
+        Assert.Equal(EGameState.GState_Pause, main.GameMgr.State);
+        Assert.Equal(paused, Player.Show("Sence_GamePlay_Android/TIME_GROUP"));
+
+        Run("tap Pause_Android/BTN_BACKtoGAME", "wait 2");
+        Assert.Equal(EGameState.GState_Start, main.GameMgr.State);
+        Assert.NotEqual(paused, Player.Show("Sence_GamePlay_Android/TIME_GROUP"));
+        Assert.Null(GameObject.Find("Pause_Android"));
+    }
+
+    [Fact]
+    public void OptionSwitchesFromPauseAreSaved()
+    {
+        Main main = EnterStage(1);
+        RunUntil(() => Started(main), 3);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_OPTION",
+            "tap Options_Android/BTN_ON_A", "tap Options_Android/BTN_ON_B", "tap Options_Android/BTN_RETURN",
+            "tap Pause_Android/BTN_MENU");
+
+        string save = File.ReadAllText(Path.Combine(DataDir, "PS.xml"));
+        Assert.Contains("<UseSound>false</UseSound>", save);
+        Assert.Contains("<UseEffect>false</UseEffect>", save);
+    }
+
+    [Fact]
+    public void RestartFromPauseStartsTheStageOver()
+    {
+        Main main = EnterStage(1);
+        RunUntil(() => Started(main), 3);
+        Run("wait 3", "tap Sence_GamePlay_Android/BTN_PAUSE");
+
+        Run("tap Pause_Android/BTN_RESTART");
+
+        Assert.Equal(EGameState.GState_Pause, main.GameMgr.State);     // the player drops in again
+        Assert.True(RunUntil(() => Started(main), 4));
+        Run("wait 0.5");
+        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 1)", Player.Show("Sence_GamePlay_Android/TIME_GROUP"));     // 01:00 again
+    }
+
+    [Fact]
+    public void StageSelectFromPauseShowsTheClassStages()
+    {
+        Main main = EnterStage(1);
+        RunUntil(() => Started(main), 3);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_MENU", "wait 3");
+
+        Assert.Equal("Stage", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("Stage_Android/Stage_1/BTN_Stage"));
+    }
+
+    // Job 9: names from the string table, equipping from both pages, the HUD shows the new bag.
+    [Fact]
+    public void StockRoomEquipsFromBothPagesAndTheHudShowsTheBag()
+    {
+        Main main = EnterStage(1);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + "D");
+        Assert.Equal(main.GetStrFormTable(1004), Text("UIObject/Font_en_tw(Clone)"));
+        Run("tap StockRoom_Android/BTN_ToRight", Shop + "B", "tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
+
+        Assert.Equal(new[] { 19, 23, 0 }, new[] { 0, 1, 2 }.Select(main.DataMgr.GetPlayerBagItemIDFormIndex));
+        string hud = Player.Show("Sence_GamePlay_Android");
+        Assert.Contains("Items_A (0, 100, 0)  PackedSprite(frame 1)\n", hud);   // bomb icon
+        Assert.Contains("Items_B (0, 100, 0)  PackedSprite(frame 8)\n", hud);   // key-tip icon
+        Assert.Contains("Items_C (0, 100, 0)  PackedSprite(frame 0 hidden)", hud);
+    }
+
+    [Fact]
+    public void BagHoldsEachItemOnceAndThreeAtMostAndABagTapRemoves()
+    {
+        Main main = EnterStage(1);
+        OwnAllItems(main, 1);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM",
+            Shop + "A", Shop + "A", Shop + "B", Shop + "C", Shop + "D");
+        Assert.Equal(new[] { 16, 17, 18 }, new[] { 0, 1, 2 }.Select(main.DataMgr.GetPlayerBagItemIDFormIndex));
+
+        Run(Shop + "H");        // the second bag slot
+        Assert.Equal(new[] { 16, 0, 18 }, new[] { 0, 1, 2 }.Select(main.DataMgr.GetPlayerBagItemIDFormIndex));
+    }
+
+    [Fact]
+    public void BuyingTakesCoinsAndStopsAtTheStackLimit()
+    {
+        Main main = EnterStage(1);
+        main.DataMgr.AddPlayerBonus(500);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + "D");
+        for (int i = 0; i < 10; i++) {
+            Run("tap StockRoom_Android/BTN_Buy");
+        }
+
+        Assert.Equal(9, main.DataMgr.FindPlayerItemInfo(19).Count);
+        Assert.Equal(500 - 8 * 30, main.DataMgr.PlayerBonus);
+        Assert.Contains("Numbers_Red (0, 100, -10)  PackedSprite(frame 9)", Player.Show("StockRoom_Android/Numbers_A4"));
+    }
+
+    [Fact]
+    public void NotEnoughCoinsBuysNothing()
+    {
+        Main main = EnterStage(1);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + "D", "tap StockRoom_Android/BTN_Buy");
+
+        Assert.Contains("Alert: PirateQuest - Not Enough Coins. [OK]", Log.ToString());
+        Assert.Equal(1, main.DataMgr.FindPlayerItemInfo(19).Count);
+        Run("answer OK");
+    }
+
+    [Fact]
+    public void CoinPurchaseOverTheBonusLimitIsRefused()
+    {
+        Main main = EnterStage(1);
+        main.DataMgr.AddPlayerBonus(9000);
+
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", "tap StockRoom_Android/BTN_Plus",
+            "tap BuyCoins_Android/BTN_Blue_A");
+
+        Assert.Contains("The maximum bonus limit is 9999", Log.ToString());
+        Assert.DoesNotContain("Store: purchase", Log.ToString());
+        Assert.Equal(9000, main.DataMgr.PlayerBonus);
+        Run("answer OK");
+    }
+}
