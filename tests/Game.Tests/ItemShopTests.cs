@@ -14,17 +14,14 @@ public class ItemShopTests : World
     const string Slot = "tap Sence_GamePlay_Android/BTN_ITEM_SELECT/BTN_Item_";
     const string Shop = "tap StockRoom_Android/BTN_ITEM_SELECT/BTN_Item_";
 
-    /// <summary>Pauses, taps the stock-room buttons given (A-I, ">" for the next page), returns and resumes.</summary>
-    static void Equip(params string[] buttons)
+    /// <summary>Pauses, taps one first-page stock-room item (A-F), returns and resumes.</summary>
+    static void Equip(string button)
     {
-        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM");
-        foreach (string b in buttons) {
-            Run(b == ">" ? "tap StockRoom_Android/BTN_ToRight" : Shop + b);
-        }
-        Run("tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + button,
+            "tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
     }
 
-    /// <summary>Gives the save every shop item, count items of each, as the game's debug menu does.</summary>
+    /// <summary>Unlocks every shop item with the game's debug-menu call and gives count of each.</summary>
     static void OwnAllItems(Main main, byte count)
     {
         main.DataMgr.UnlockAllPlayerItem();
@@ -41,6 +38,19 @@ public class ItemShopTests : World
     static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<SpriteText>().Text;
+    }
+
+    /// <summary>A sprite's frame, "-" when hidden.</summary>
+    static string Frame(string path)
+    {
+        PackedSprite s = GameObject.Find(path).GetComponent<PackedSprite>();
+        return s.IsHidden() ? "-" : s.CurAnimIndex.ToString();
+    }
+
+    /// <summary>The HUD clock as its four digits show it, "0100" for 01:00.</summary>
+    static string Clock()
+    {
+        return string.Concat("ABDE".Select(c => GameObject.Find("TIME_GROUP/Numbers_Red_" + c).GetComponent<PackedSprite>().CurAnimIndex));
     }
 
     // Job 7: tapping a slot then a target uses the item.
@@ -132,15 +142,14 @@ public class ItemShopTests : World
         OwnAllItems(main, 2);
         Equip("F");
         RunUntil(() => Started(main), 3);
-        Run("wait 2", "show Sence_GamePlay_Android/TIME_GROUP");
-        string before = Log.ToString();
+        Run("wait 2");
+        Assert.NotEqual("0100", Clock());
 
         Run(Slot + "A", "wait 0.5");
 
+        Assert.Equal("0100", Clock());     // +10 s, but no more than the stage's 60 s
         Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
         Assert.False(main.GameMgr.UseItemRaycast);
-        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 1)", Player.Show("Sence_GamePlay_Android/TIME_GROUP"));     // 01:00
-        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 0)", before);
     }
 
     [Fact]
@@ -152,7 +161,7 @@ public class ItemShopTests : World
         Run(Slot + "A");
 
         Assert.False(main.GameMgr.UseItemRaycast);
-        Assert.Contains("Item_Select_Small_A (0, 100, 0)  PackedSprite(frame 0 hidden)", Player.Show("Sence_GamePlay_Android/BTN_ITEM_SELECT"));
+        Assert.Equal("-", Frame("BTN_ITEM_SELECT/Item_Select_Small_A"));
     }
 
     // Job 8: the pause screen stops the clock; back to game runs it again.
@@ -162,16 +171,16 @@ public class ItemShopTests : World
         Main main = EnterStage(1);
         RunUntil(() => Started(main), 3);
 
-        Run("tap Sence_GamePlay_Android/BTN_PAUSE");
-        string paused = Player.Show("Sence_GamePlay_Android/TIME_GROUP");
+        Run("wait 1", "tap Sence_GamePlay_Android/BTN_PAUSE", "wait 1");
+        string paused = Clock();
         Run("wait 3");
 
         Assert.Equal(EGameState.GState_Pause, main.GameMgr.State);
-        Assert.Equal(paused, Player.Show("Sence_GamePlay_Android/TIME_GROUP"));
+        Assert.Equal(paused, Clock());
 
         Run("tap Pause_Android/BTN_BACKtoGAME", "wait 2");
         Assert.Equal(EGameState.GState_Start, main.GameMgr.State);
-        Assert.NotEqual(paused, Player.Show("Sence_GamePlay_Android/TIME_GROUP"));
+        Assert.NotEqual(paused, Clock());
         Assert.Null(GameObject.Find("Pause_Android"));
     }
 
@@ -202,7 +211,7 @@ public class ItemShopTests : World
         Assert.Equal(EGameState.GState_Pause, main.GameMgr.State);     // the player drops in again
         Assert.True(RunUntil(() => Started(main), 4));
         Run("wait 0.5");
-        Assert.Contains("Numbers_Red_B (0, 100, 0)  PackedSprite(frame 1)", Player.Show("Sence_GamePlay_Android/TIME_GROUP"));     // 01:00 again
+        Assert.Equal("0100", Clock());
     }
 
     [Fact]
@@ -228,10 +237,7 @@ public class ItemShopTests : World
         Run("tap StockRoom_Android/BTN_ToRight", Shop + "B", "tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
 
         Assert.Equal(new[] { 19, 23, 0 }, new[] { 0, 1, 2 }.Select(main.DataMgr.GetPlayerBagItemIDFormIndex));
-        string hud = Player.Show("Sence_GamePlay_Android");
-        Assert.Contains("Items_A (0, 100, 0)  PackedSprite(frame 1)\n", hud);   // bomb icon
-        Assert.Contains("Items_B (0, 100, 0)  PackedSprite(frame 8)\n", hud);   // key-tip icon
-        Assert.Contains("Items_C (0, 100, 0)  PackedSprite(frame 0 hidden)", hud);
+        Assert.Equal("1 8 -", string.Join(" ", "ABC".Select(c => Frame("Sence_GamePlay_Android/Items_" + c))));     // bomb, key-tip, empty
     }
 
     [Fact]
@@ -261,7 +267,7 @@ public class ItemShopTests : World
 
         Assert.Equal(9, main.DataMgr.FindPlayerItemInfo(19).Count);
         Assert.Equal(500 - 8 * 30, main.DataMgr.PlayerBonus);
-        Assert.Contains("Numbers_Red (0, 100, -10)  PackedSprite(frame 9)", Player.Show("StockRoom_Android/Numbers_A4"));
+        Assert.Equal("9", Frame("StockRoom_Android/Numbers_A4/Numbers_Red"));     // a full stack shows in red
     }
 
     [Fact]
@@ -273,7 +279,6 @@ public class ItemShopTests : World
 
         Assert.Contains("Alert: PirateQuest - Not Enough Coins. [OK]", Log.ToString());
         Assert.Equal(1, main.DataMgr.FindPlayerItemInfo(19).Count);
-        Run("answer OK");
     }
 
     [Fact]
@@ -288,6 +293,5 @@ public class ItemShopTests : World
         Assert.Contains("The maximum bonus limit is 9999", Log.ToString());
         Assert.DoesNotContain("Store: purchase", Log.ToString());
         Assert.Equal(9000, main.DataMgr.PlayerBonus);
-        Run("answer OK");
     }
 }
