@@ -151,38 +151,12 @@ public static class EtceteraAndroid
 }
 
 // Receives the native dialog results and raises them as events.
-public class EtceteraAndroidManager : MonoBehaviour
+public class EtceteraAndroidManager : PluginEventManager<EtceteraAndroidManager>
 {
 	public static event Action<string> alertButtonClickedEvent;
 	public static event Action alertCancelledEvent;
 	public static event Action<string> promptFinishedWithTextEvent;
 	public static event Action promptCancelledEvent;
-
-	private static EtceteraAndroidManager s_instance;
-
-	void Awake()
-	{
-		if (!s_instance)
-			s_instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (s_instance == this)
-			s_instance = null;
-	}
-
-	// Hands a native result to the live manager; without one the result is lost, as on a device.
-	internal static void Send(Action<EtceteraAndroidManager> message)
-	{
-		if (!s_instance)
-			s_instance = FindObjectOfType(typeof(EtceteraAndroidManager)) as EtceteraAndroidManager;
-		if (!s_instance) {
-			Debug.LogWarning("EtceteraAndroidManager: no manager to receive the dialog result");
-			return;
-		}
-		message(s_instance);
-	}
 
 	internal void alertButtonClicked(string positiveButton)
 	{

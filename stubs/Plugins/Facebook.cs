@@ -51,36 +51,10 @@ public class FacebookPlugin
 }
 
 // Receives the Android plugin's results and raises them as events.
-public class FacebookEventManager : MonoBehaviour
+public class FacebookEventManager : PluginEventManager<FacebookEventManager>
 {
 	public static event FacebookEventHandler onLoginSuccess;
 	public static event FacebookEventResultHandler onLoginError;
-
-	private static FacebookEventManager s_instance;
-
-	void Awake()
-	{
-		if (!s_instance)
-			s_instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (s_instance == this)
-			s_instance = null;
-	}
-
-	// Hands a result to the live manager; without one the result is lost, as on a device.
-	internal static void Send(Action<FacebookEventManager> message)
-	{
-		if (!s_instance)
-			s_instance = FindObjectOfType(typeof(FacebookEventManager)) as FacebookEventManager;
-		if (!s_instance) {
-			Debug.LogWarning("FacebookEventManager: no manager to receive the result");
-			return;
-		}
-		message(s_instance);
-	}
 
 	internal void loginSucceeded()
 	{
@@ -141,35 +115,10 @@ public static class FacebookBinding
 }
 
 // Receives the iOS binding's results and raises them as events.
-public class SocialNetworkingManager : MonoBehaviour
+public class SocialNetworkingManager : PluginEventManager<SocialNetworkingManager>
 {
 	public static event Action facebookLogin;
 	public static event Action<string> facebookLoginFailed;
-
-	private static SocialNetworkingManager s_instance;
-
-	void Awake()
-	{
-		if (!s_instance)
-			s_instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (s_instance == this)
-			s_instance = null;
-	}
-
-	internal static void Send(Action<SocialNetworkingManager> message)
-	{
-		if (!s_instance)
-			s_instance = FindObjectOfType(typeof(SocialNetworkingManager)) as SocialNetworkingManager;
-		if (!s_instance) {
-			Debug.LogWarning("SocialNetworkingManager: no manager to receive the result");
-			return;
-		}
-		message(s_instance);
-	}
 
 	internal void loginSucceeded()
 	{
