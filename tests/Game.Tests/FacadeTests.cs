@@ -76,12 +76,8 @@ public class FacadeTests : World
 
         for (int round = 0; round < 2; round++) {
             Assert.True(RunUntil(() => main.GameMgr.State == EGameState.GState_Start, 4));
-            foreach (TItem item in Object.FindObjectsOfType(typeof(TItem))) {
-                if (item.Kind == EItemKind.IK_Goal) {
-                    main.GameMgr.ItemMgr.TouchItemProcess(item);     // what the player's trigger does
-                }
-            }
-            Assert.True(RunUntil(() => GameObject.Find("Success_Android/BTN_AGAIN") != null, 5));
+            Run("tile 7");      // links stage 1's road to its key
+            Assert.True(RunUntil(() => GameObject.Find("Success_Android/BTN_AGAIN") != null, 12));
             Run("tap Success_Android/BTN_AGAIN");
         }
 
