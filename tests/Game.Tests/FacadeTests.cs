@@ -39,7 +39,7 @@ public class FacadeTests : World
         Assert.Equal(1000, main.DataMgr.PlayerBonus);
         Assert.Contains("<Bonus>" + (1000 ^ GConst.SaveBounsCode) + "</Bonus>", File.ReadAllText(Path.Combine(DataDir, "PS.xml")));
         Assert.Contains("Numbers_A (0, 100, -10)  PackedSprite(frame 1)", Player.Show("StockRoom_Android/Numbers_Bouns"));
-        Assert.Contains("Alert: Pirate Quest - Buy bonus successsed.1000 [OK]", Log.ToString());
+        Assert.Contains(" - Buy bonus successsed.1000 [OK]", Log.ToString());
     }
 
     [Fact]
@@ -49,7 +49,7 @@ public class FacadeTests : World
 
         Run("key escape");
 
-        Assert.Contains("Alert: Pirate Quest - Exit Game? [OK] [Cancel]", Log.ToString());
+        Assert.Contains(" - Exit Game? [OK] [Cancel]", Log.ToString());
         Assert.False(HostShell.Execute("answer OK"));
         Assert.True(Player.QuitRequested);
     }

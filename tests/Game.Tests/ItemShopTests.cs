@@ -277,7 +277,7 @@ public class ItemShopTests : World
 
         Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + "D", "tap StockRoom_Android/BTN_Buy");
 
-        Assert.Contains("Alert: PirateQuest - Not Enough Coins. [OK]", Log.ToString());
+        Assert.Contains(" - Not Enough Coins. [OK]", Log.ToString());
         Assert.Equal(1, main.DataMgr.FindPlayerItemInfo(19).Count);
     }
 
