@@ -866,9 +866,8 @@ public class MyUIManager : MonoBehaviour
         FCalculateInfo.GetStar = 0;
         for (int i = 0; i < 3; ++i)
         {
-            // A star needs a score strictly above its threshold, so a score equal to StarScore[i]
-            // does not earn it.
-            if (tmpScore > FCurStageInfo.StarScore[i])
+            // A star needs a score at or above its threshold, as TDataMgr.CalculateStage saves it.
+            if (tmpScore >= FCurStageInfo.StarScore[i])
             {
                 FCalculateInfo.GetStar++;
             }

@@ -183,6 +183,8 @@ public class StageUIController : MonoBehaviour
             return;
         }
 
+        Main.MainMgr.SetSceneMusicAndPlay("Stage");
+
         FStageUI.SetActiveRecursively(false);
         FClassUI.SetActiveRecursively(true);
 

@@ -84,6 +84,12 @@ static class Program
 		Answer("Remind me later");
 		EtceteraFacade.AskForReview("Like it?", "Please rate us.", "com.example.tiles"); // now
 		Answer("Rate it now");
+		EtceteraFacade.AskForReview(1, 0, 0, "Like it?", "Please rate us.", "com.example.tiles"); // rated: no prompt
+		Answer("No, thanks");
+		Say("ResetAskForReview");
+		EtceteraFacade.ResetAskForReview(); // forgets the rating and the launches
+		EtceteraFacade.AskForReview(1, 0, 0, "Like it?", "Please rate us.", "com.example.tiles"); // prompts again
+		Answer("No, thanks");
 
 		Say("GetString(1001) = " + strings.GetString(1001));
 		Say("GetString(99999) = " + strings.GetString(99999));

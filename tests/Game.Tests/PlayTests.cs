@@ -113,6 +113,19 @@ public class PlayTests : World
     }
 
     [Fact]
+    public void WinScreenShowsTheSavedStarsWhenTheScoreEqualsAThreshold()
+    {
+        Main main = Enter(1);   // stars from 100, 280, 400
+
+        Run("wait 28", "tile 7");
+        Assert.True(RunUntil(() => Shown("Success_Android/BTN_NEXT"), 8));
+        Run("wait 3");
+        Assert.Equal(400, main.DataMgr.GetPlayerStage(1).Score);
+        Assert.Equal(3, main.DataMgr.GetPlayerStage(1).Star);
+        Assert.False(GameObject.Find("Success_Android/BigStar_C").GetComponent<PackedSprite>().IsHidden());
+    }
+
+    [Fact]
     public void ChestAfterAnUnlockItemStagePaysRewardCoinsOnce()
     {
         Main main = Enter(5);

@@ -43,9 +43,12 @@ public class StageTests : World
     {
         ToClassList();
 
-        Run("tap Class_Android/BTN_Class_1", "tap Stage_Android/BTN_RETURN");
+        Run("tap Class_Android/BTN_Class_1");
+        Log.GetStringBuilder().Clear();
+        Run("tap Stage_Android/BTN_RETURN");
         Assert.Null(GameObject.Find("Stage_Android"));
         Assert.NotNull(GameObject.Find("Class_Android"));
+        Assert.Contains("Audio: 6008 (loop)", Log.ToString());   // the scene's music, not the class's
 
         Run("tap Class_Android/BTN_RETURN", "wait 1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
