@@ -62,12 +62,18 @@ public static class HostShell
                 }
                 break;
             case "touch":
+            case "drag":
                 if (w.Length != 3 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
                     || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
-                    why = "usage: touch X Y";
+                    why = w[0] == "touch" ? "usage: touch X Y" : "usage: drag DX DY";
                     break;
                 }
-                Touch(x, y);
+                if (w[0] == "touch") {
+                    Touch(x, y);
+                }
+                else {
+                    Drag(x, y);
+                }
                 break;
             case "tile":
                 if (w.Length != 2 || !int.TryParse(w[1], out n)) {
@@ -98,12 +104,13 @@ public static class HostShell
                 }
                 break;
             case "show":
-                Player.Out.Write(Player.Show(w.Length > 1 ? w[1] : null));
+                // The path is the rest of the line; quotes around it are dropped ("Main Camera").
+                Player.Out.Write(Player.Show(w.Length > 1 ? string.Join(" ", w, 1, w.Length - 1).Trim('"') : null));
                 break;
             case "quit":
                 return false;
             default:
-                why = "unknown command '" + w[0] + "' (wait, tap, touch, tile, key, answer, show, quit)";
+                why = "unknown command '" + w[0] + "' (wait, tap, touch, drag, tile, key, answer, show, quit)";
                 break;
         }
         if (why != null) {
@@ -116,6 +123,38 @@ public static class HostShell
     {
         Player.Touch(x, y);
         Player.Frame();
+    }
+
+    /// <summary>
+    /// Two fingers go down 80 pixels apart at the screen's centre, move together by (dx, dy) at up
+    /// to 20 pixels a frame, then lift. Each moving frame sets "Mouse X" and "Mouse Y" to that
+    /// frame's pixel delta times 0.1, the default axis sensitivity.
+    /// </summary>
+    static void Drag(float dx, float dy)
+    {
+        const float MaxStep = 20f, Sensitivity = 0.1f;
+        int steps = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / MaxStep));
+        float sx = dx / steps, sy = dy / steps;
+        float x = Screen.width / 2f, y = Screen.height / 2f;
+        Fingers(x, y, TouchPhase.Began);
+        Player.Frame();
+        for (int i = 0; i < steps; i++) {
+            x += sx;
+            y += sy;
+            Fingers(x, y, TouchPhase.Moved);
+            Player.Axis("Mouse X", sx * Sensitivity);
+            Player.Axis("Mouse Y", sy * Sensitivity);
+            Player.Frame();
+        }
+        Fingers(x, y, TouchPhase.Ended);
+        Player.Frame();
+        Player.Frame();     // no finger left: the game sees the count drop
+    }
+
+    static void Fingers(float x, float y, TouchPhase phase)
+    {
+        Player.Touch(x - 40f, y, phase);
+        Player.Touch(x + 40f, y, phase);
     }
 
     /// <summary>Touches the screen point of board tile n, as seen by the main camera.</summary>

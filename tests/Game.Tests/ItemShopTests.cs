@@ -14,11 +14,14 @@ public class ItemShopTests : World
     const string Slot = "tap Sence_GamePlay_Android/BTN_ITEM_SELECT/BTN_Item_";
     const string Shop = "tap StockRoom_Android/BTN_ITEM_SELECT/BTN_Item_";
 
-    /// <summary>Pauses, taps one first-page stock-room item (A-F), returns and resumes.</summary>
-    static void Equip(string button)
+    /// <summary>Pauses, taps one stock-room item (A-F, of the second page when asked), returns and resumes.</summary>
+    static void Equip(string button, bool secondPage = false)
     {
-        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM", Shop + button,
-            "tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
+        Run("tap Sence_GamePlay_Android/BTN_PAUSE", "tap Pause_Android/BTN_STOCKROOM");
+        if (secondPage) {
+            Run("tap StockRoom_Android/BTN_ToRight");
+        }
+        Run(Shop + button, "tap StockRoom_Android/BTN_RETURN", "tap Pause_Android/BTN_BACKtoGAME");
     }
 
     /// <summary>Unlocks every shop item with the game's debug-menu call and gives count of each.</summary>
@@ -150,6 +153,33 @@ public class ItemShopTests : World
         Assert.Equal("0100", Clock());     // +10 s, but no more than the stage's 60 s
         Assert.Equal(1, main.DataMgr.GetPlayerBagItemCount(0));
         Assert.False(main.GameMgr.UseItemRaycast);
+    }
+
+    [Fact]
+    public void DragItemLetsTwoFingersMoveTheCameraWithinItsRangeForFifteenSeconds()
+    {
+        Main main = EnterStage(1);
+        Equip("A", true);       // the drag-camera
+        RunUntil(() => Started(main), 3);
+        Run("wait 2");          // the camera has settled behind the player
+        Transform cam = Camera.main.transform;
+        Vector3 follow = cam.position;
+
+        Run("drag 200 0");
+        Assert.True(Vector3.Distance(follow, cam.position) < 0.05f);    // without the item it follows the player
+
+        Run(Slot + "A", "drag 200 0");
+        Vector3 right = cam.TransformDirection(Vector3.right);
+        Vector3 moved = cam.position - follow;
+        Assert.True(moved.magnitude > 1f && Vector3.Angle(moved, new Vector3(-right.x, 0f, -right.z)) < 1f);
+
+        Run("drag 4000 0");     // stops one step short of leaving the range
+        Vector3 tile0 = main.GameMgr.TileMgr.GetOnePosition(0);
+        float range = new Vector2(tile0.x, tile0.z).magnitude + 5f;
+        Assert.InRange(new Vector2(cam.position.x, cam.position.z).magnitude, range - 7.5f / 30f, range);
+
+        Run("wait 15");
+        Assert.True(Vector3.Distance(follow, cam.position) < 0.1f);
     }
 
     [Fact]
