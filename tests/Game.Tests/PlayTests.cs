@@ -66,7 +66,7 @@ public class PlayTests : World
         // Tile 7's road runs south into the iron on tile 3: the player waits at that end.
         Run("wait 1");
         Tile seven = Game.TileMgr.GetOne(7);
-        Assert.True(Vector3.Distance(seven.Position + new Vector3(0f, 0f, -0.5f), Hero.Position) < 0.01f);
+        Assert.True(Vector3.Distance(seven.Position + new Vector3(0f, 0f, -0.45f), Hero.Position) < 0.01f);
         Assert.Equal(ERoleAni.RS_Idle, Hero.AniState);
     }
 
@@ -88,7 +88,7 @@ public class PlayTests : World
         Run("tap Sence_GamePlay_Android/BTN_ROTATE", "tile 6", "wait 0.5");
         Assert.False(Game.RotateClockwise);
         Assert.Equal(6, Hero.CurrentTile);
-        Assert.True(Vector3.Distance(six.Position + new Vector3(0f, 0f, -0.5f), Hero.Position) < 0.01f);
+        Assert.True(Vector3.Distance(six.Position + new Vector3(0f, 0f, -0.45f), Hero.Position) < 0.01f);
     }
 
     [Fact]
@@ -188,6 +188,22 @@ public class PlayTests : World
         Assert.True(RunUntil(() => fire.IsBurn, 8));
         Run("tile 1");
         Assert.True(RunUntil(() => Game.GameOutcome == EGameOutcome.GOutcome_Lose, 1));
+        Assert.Equal(ERoleAni.RS_Dead, Hero.AniState);
+    }
+
+    [Fact]
+    public void FireOrganIgnitionKillsAPlayerStandingAtTheEdgeOfABurntTile()
+    {
+        Enter(9);
+        TItemFireOrgan fire = Items(EItemKind.IK_FireOrgan).OfType<TItemFireOrgan>().Single();
+        Assert.True(RunUntil(() => fire.IsBurn, 8));
+        Assert.True(RunUntil(() => !fire.IsBurn, 3));
+
+        Run("tile 1");      // walks in while the fire is out and stops at the edge facing the organ
+        Assert.True(RunUntil(() => Hero.CurrentTile == 1 && Hero.AniState == ERoleAni.RS_Idle, 1.8f));
+        Assert.False(fire.IsBurn);
+        Assert.True(RunUntil(() => Game.GameOutcome == EGameOutcome.GOutcome_Lose, 1));
+        Assert.True(fire.IsBurn);
         Assert.Equal(ERoleAni.RS_Dead, Hero.AniState);
     }
 
