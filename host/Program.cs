@@ -62,18 +62,18 @@ public static class HostShell
                 }
                 break;
             case "touch":
-            case "drag":
-                if (w.Length != 3 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-                    || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
-                    why = w[0] == "touch" ? "usage: touch X Y" : "usage: drag DX DY";
+                if (!TwoNumbers(w, out x, out y)) {
+                    why = "usage: touch X Y";
                     break;
                 }
-                if (w[0] == "touch") {
-                    Touch(x, y);
+                Touch(x, y);
+                break;
+            case "drag":
+                if (!TwoNumbers(w, out x, out y)) {
+                    why = "usage: drag DX DY";
+                    break;
                 }
-                else {
-                    Drag(x, y);
-                }
+                Drag(x, y);
                 break;
             case "tile":
                 if (w.Length != 2 || !int.TryParse(w[1], out n)) {
@@ -117,6 +117,14 @@ public static class HostShell
             Player.Out.WriteLine("! " + why);
         }
         return !Player.QuitRequested;
+    }
+
+    /// <summary>The command's two numbers, as in "touch X Y".</summary>
+    static bool TwoNumbers(string[] w, out float x, out float y)
+    {
+        x = y = 0f;
+        return w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
     }
 
     static void Touch(float x, float y)
