@@ -94,9 +94,9 @@ public class PlayTests : World
     [Fact]
     public void LastKeyWinsScoresSavesUnlocksAndNextEntersTheNextStage()
     {
-        Main main = Enter(1);
+        Main main = Enter(1);   // stars from 100, 280, 400
 
-        Run("tile 7");
+        Run("wait 28", "tile 7");   // wins with 30 s left: 400, right on the third star
         Assert.True(RunUntil(() => Game.GameOutcome == EGameOutcome.GOutcome_Win, 8));
         Assert.Equal(new[] { 0, 1, 11, 0, 1 }, Hud("KEY_GROUP"));
         Assert.True(RunUntil(() => Shown("Success_Android/BTN_NEXT"), 4));
@@ -107,22 +107,11 @@ public class PlayTests : World
         Run("wait 3");
         int shown = int.Parse(string.Concat("ABCD".Select(c => Frame("Success_Android/NUMBERS_SCORE/Score" + c))));
         Assert.Equal(record.Score, shown);
+        Assert.Equal(400, record.Score);
+        Assert.False(GameObject.Find("Success_Android/BigStar_C").GetComponent<PackedSprite>().IsHidden());
 
         Run("tap Success_Android/BTN_NEXT");
         Assert.True(RunUntil(() => main.CurrentStageID == 2 && Game.State == EGameState.GState_Start, 8));
-    }
-
-    [Fact]
-    public void WinScreenShowsTheSavedStarsWhenTheScoreEqualsAThreshold()
-    {
-        Main main = Enter(1);   // stars from 100, 280, 400
-
-        Run("wait 28", "tile 7");
-        Assert.True(RunUntil(() => Shown("Success_Android/BTN_NEXT"), 8));
-        Run("wait 3");
-        Assert.Equal(400, main.DataMgr.GetPlayerStage(1).Score);
-        Assert.Equal(3, main.DataMgr.GetPlayerStage(1).Star);
-        Assert.False(GameObject.Find("Success_Android/BigStar_C").GetComponent<PackedSprite>().IsHidden());
     }
 
     [Fact]
