@@ -245,15 +245,15 @@ public class TDataMgr : MonoBehaviour {
 				PSave.UseEffect=tmpPSave.UseEffect;
 				PSave.Bonus=tmpPSave.Bonus;
 				// The saved arrays are copied element by element into the zeroed template. Entries
-				// the file lacks stay at their zero defaults, and more entries than the template
-				// holds would throw, which sends control to the catch below.
-				for(int i=0;i<tmpPSave.Stage.Length;i++){
+				// the file lacks stay at their zero defaults, and entries past the template's
+				// length are left out.
+				for(int i=0;i<Mathf.Min(tmpPSave.Stage.Length,PSave.Stage.Length);i++){
 					PSave.Stage[i]=tmpPSave.Stage[i];
 				}
-				for(int i=0;i<tmpPSave.Item.Length;i++){
+				for(int i=0;i<Mathf.Min(tmpPSave.Item.Length,PSave.Item.Length);i++){
 					PSave.Item[i]=tmpPSave.Item[i];
 				}
-				for(int i=0;i<tmpPSave.UseItem.Length;i++){
+				for(int i=0;i<Mathf.Min(tmpPSave.UseItem.Length,PSave.UseItem.Length);i++){
 					PSave.UseItem[i]=tmpPSave.UseItem[i];
 				}
 				PSave.Achievement=tmpPSave.Achievement;
@@ -275,9 +275,11 @@ public class TDataMgr : MonoBehaviour {
 			}
 		}
 		catch(Exception tmpE){
-			// Any read or parse failure silently starts a fresh save, without the required items.
-			// The next save then overwrites the file.
+			// Any read or parse failure starts a fresh save, as a missing file does. The next save
+			// then overwrites the file.
 			PSave=PlayerSaveInfo.zero;
+			UnlockNeededItem();
+			SetFirstItem();
 			Debug.Log(tmpE.Message);
 		}
 		
@@ -332,10 +334,8 @@ public class TDataMgr : MonoBehaviour {
 			tmpBouns=0;
 		}
 		
-		// This writes the raw value into the save without EncodeValue, while PlayerBonus unmasks
-		// on read, so the caller must pass a value that is already masked. The clamp to 9999 and
-		// the floor at 0 then act on that masked number.
-		PSave.Bonus=Mathf.Min(9999, tmpBouns);
+		// The plain bonus is clamped to 9999 and masked as PlayerBonus unmasks it on read.
+		SetPlayerBonus(tmpBouns);
 		
 		for(int i=0;i<aPItem.Length;i++){
 			int tmpIdx=FindPlayerItem(aPItem[i].ID);
@@ -702,13 +702,12 @@ public class TDataMgr : MonoBehaviour {
 		if(stageID<=0){
 			return PlayerStage.zero;
 		}
-		// The player's stage slots are indexed by ID minus 1. The bound is tested on stageID
-		// rather than the index, so the last slot (ID equal to Length) is never reachable here.
+		// The player's stage slots are indexed by ID minus 1.
 		int tmpIdx=stageID-1;
 		if(stageID<0){
 			return PlayerStage.zero;
 		}
-		if(stageID>=PSave.Stage.Length){
+		if(tmpIdx>=PSave.Stage.Length){
 			return PlayerStage.zero;
 		}
 		return PSave.Stage[tmpIdx];
@@ -721,7 +720,7 @@ public class TDataMgr : MonoBehaviour {
 		if(stageID<0){
 			return ;
 		}
-		if(stageID>=PSave.Stage.Length){
+		if(tmpIdx>=PSave.Stage.Length){
 			return ;
 		}
 		
@@ -749,7 +748,7 @@ public class TDataMgr : MonoBehaviour {
 		if(stageID<0){
 			return false;
 		}
-		if(stageID>=PSave.Stage.Length){
+		if(tmpIdx>=PSave.Stage.Length){
 			return false;
 		}
 		

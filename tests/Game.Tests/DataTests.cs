@@ -93,6 +93,18 @@ public class DataTests : World
         Assert.Equal(200, data.PlayerBonus);
         Assert.Equal(3, (int)data.GetPlayerStage(1).Star);
         Assert.Equal(3, data.GetPlayerStarSum());
+
+        // A stage entry past the save's 300 slots is left out; the rest still loads.
+        string extra = "<PlayerStage><Star>0</Star><Score>0</Score><Unlock>false</Unlock></PlayerStage>";
+        File.WriteAllText(file, File.ReadAllText(file).Replace("</Stage>", extra + "</Stage>"));
+        typeof(TDataMgr).GetField("PSave", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PlayerSaveInfo.zero);
+        Assert.Equal(3, (int)StartGame().DataMgr.GetPlayerStage(1).Star);
+
+        // An unreadable file starts over as a new save does, with the three required items.
+        File.WriteAllText(file, "<PlayerSaveInfo><Bonus>");
+        data = StartGame().DataMgr;
+        Assert.Equal(1, (int)data.FindPlayerItemInfo(19).Count);
+        Assert.Equal(3, data.GetPlayerUnlockItemCount());
     }
 
     [Fact]
