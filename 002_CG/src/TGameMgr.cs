@@ -783,7 +783,6 @@ public class TGameMgr : MonoBehaviour {
         }
         if(Main.MainMgr.DataMgr.FindPlayerItemInfo(FCurtStageInfo.UnLockItem).Unlock){
             IsUnlockItem = IsGetNewArticleItem();
-            IsUnlockItem = false;
             if(IsUnlockItem){
                 Main.MainMgr.DataMgr.AddPlayerItem(FCurtStageInfo.UnLockItem, 1);
                 aKind = (EItemKind)FCurtStageInfo.UnLockItem;

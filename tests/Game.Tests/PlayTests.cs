@@ -114,8 +114,10 @@ public class PlayTests : World
         Assert.True(RunUntil(() => main.CurrentStageID == 2 && Game.State == EGameState.GState_Start, 8));
     }
 
-    [Fact]
-    public void ChestAfterAnUnlockItemStagePaysRewardCoinsOnce()
+    [Theory]
+    [InlineData(1, true)]    // rolls 249 of 1000: within stage 5's 500, item 19
+    [InlineData(2, false)]   // rolls 772: reward coins
+    public void ChestAfterAnUnlockItemStageGivesTheItemOnItsRollElseCoinsOnce(int seed, bool gotItem)
     {
         Main main = Enter(5);
         foreach (TItem key in Items(EItemKind.IK_Goal)) {
@@ -124,8 +126,14 @@ public class PlayTests : World
         Assert.Equal(EGameState.GState_SelectItem, Game.State);
 
         int before = main.DataMgr.PlayerBonus;
+        UnityEngine.Random.seed = seed;
         Run("tap NewArticle_Android/Chest_B/BTN_ItemSelect");
-        Assert.Contains(main.DataMgr.PlayerBonus - before, main.TheRewardCoin);
+        Assert.Equal(gotItem ? 2 : 1, (int)main.DataMgr.FindPlayerItemInfo(19).Count);
+        if (gotItem) {
+            Assert.Equal(before, main.DataMgr.PlayerBonus);
+        } else {
+            Assert.Contains(main.DataMgr.PlayerBonus - before, main.TheRewardCoin);
+        }
         int after = main.DataMgr.PlayerBonus;
         Run("tap NewArticle_Android/Chest_A/BTN_ItemSelect");
         Assert.Equal(after, main.DataMgr.PlayerBonus);
@@ -267,6 +275,8 @@ public class PlayTests : World
         main.DataMgr.SaveCurrentRecord(1, new PlayerStage(1, 100, true));
         Assert.Equal(3, main.DataMgr.GetPlayerStage(1).Star);
         Assert.Equal(670, main.DataMgr.GetPlayerStage(1).Score);
+        main.DataMgr.SaveCurrentRecord(300, new PlayerStage(2, 300, true));   // the last of 300 slots
+        Assert.Equal(300, main.DataMgr.GetPlayerStage(300).Score);
     }
 
     [Fact]
@@ -286,7 +296,7 @@ public class PlayTests : World
     public void MusicFollowsSceneAndClassAndSwitchedOffEverythingIsSilent()
     {
         Main main = StartGame();
-        Assert.Contains("Audio: 6007 (loop) volume 1", Log.ToString());
+        Assert.Single(Log.ToString().Split('\n'), line => line.StartsWith("Audio: 6007 (loop) volume 1"));   // not restarted
         Run("tap LoginUI_Android/BTN_OPTION", "tap Options_Android/BTN_ON_A");
         Assert.False(main.DataMgr.PlayerUseSound);
 
