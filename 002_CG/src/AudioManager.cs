@@ -41,12 +41,13 @@ public class AudioManager : MonoBehaviour {
     public void UnMute()
     {
         SetVolume(1.0f);
+        if (FMusic && !FMusic.isPlaying) {PlayMusic();}
     }
 
     public void SetVolume(float pVolume)
     {
         FVolume = pVolume;
-        PlayMusic();
+        SetMusicVolume();
     }
 
     public void PlayMusic()

@@ -342,6 +342,7 @@ public class LoginUIController : MonoBehaviour
     private void SkipPlayStoryP1Ani()
     {
         Debug.Log("SkipPlayStoryP1Ani");
+        StopAllCoroutines();
 
         FLoginUI.SetActiveRecursively(true);
         FStoryP1UI.SetActiveRecursively(false);

@@ -2292,6 +2292,7 @@ public class MyUIManager : MonoBehaviour
             return;
         }
         Debug.Log("SkipPlayStoryP2Ani");
+        StopAllCoroutines();
         FStoryP2UI.SetActiveRecursively(false);
         // DoBackToMenu is called without a null check, unlike the other callers.
         DoBackToMenu();

@@ -96,6 +96,8 @@ namespace UnityEngine
             return World.StartCoroutine(this, e, methodName);
         }
 
+        public void StopAllCoroutines() { World.StopCoroutines(this); }
+
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 
         /// <summary>Calls the method after time seconds, then every repeatRate seconds (0: once).</summary>

@@ -14,6 +14,16 @@ public class StageTests : World
     }
 
     [Fact]
+    public void SkippingTheStoryChangesSceneOnce()
+    {
+        StartGame();
+        Run("tap LoginUI_Android/BTN_PLAY", "wait 0.5", "tap Story_P1_Android/Black_BG", "wait 4");
+
+        Assert.Equal("Stage", Application.loadedLevelName);
+        Assert.Single(Log.ToString().Split('\n'), line => line.StartsWith("Audio: 6011"));
+    }
+
+    [Fact]
     public void LockedClassAndStageDoNotEnter()
     {
         Main main = ToClassList();
