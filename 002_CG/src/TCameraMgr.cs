@@ -64,7 +64,7 @@ public class TCameraMgr : MonoBehaviour
 
     public void MoveUpdate(GameObject thePlayer, Vector3 goalPos)
     {
-        if(FFollowed)
+        if(FMainCamFollowed)
         {
             UpdateMinaCamPos(goalPos);
         }

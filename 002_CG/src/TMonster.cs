@@ -206,7 +206,8 @@ public class TMonster : MonoBehaviour
     if(!OriginSelect) return;
 
     // Reuses a selection marker already under this object so repeat setup makes no duplicate.
-    FSelect = GameObject.Find(Self.name + "/" + OriginSelect.name);
+    Transform tmpSelect = Self.transform.Find(OriginSelect.name);
+    FSelect = tmpSelect ? tmpSelect.gameObject : null;
     if(FSelect)
     {
       DisappearSelect();

@@ -455,7 +455,7 @@ public class TRoleMgr : MonoBehaviour
         // The free tile is reserved through AddUseTileBoth so later zombies do not land on the
         // same tile.
         int tIdx = Main.MainMgr.GameMgr.TileMgr.GetRandEmptyTileFormOri();
-        if (tIdx == -1) return -1;
+        if (tIdx == -1) { Destroy(go); return -1; }
         Vector3 dropPos;
         int curStage = Main.MainMgr.CurrentStageID;
         // On stage 3 the zombie always drops on tile 5, whatever free tile was drawn.

@@ -228,6 +228,7 @@ public class TTileMgr : MonoBehaviour {
 			// range.
 			FOriginTileMesh[index] = child_obj.GetComponent<MeshFilter>().sharedMesh;
 		}
+		Destroy(tileMesh);
 	}
 	
 	//-----------------------------------------------

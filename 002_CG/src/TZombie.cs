@@ -103,7 +103,8 @@ public class TZombie : TBaseRole {
         if (!OriginSelect) {return;}
 
         //Query First
-        FSelect = GameObject.Find(Self.name + "/" + OriginSelect.name);
+        Transform tmpSelect = Self.transform.Find(OriginSelect.name);
+        FSelect = tmpSelect ? tmpSelect.gameObject : null;
         if (FSelect) {
             DisappearSelect();
             return;

@@ -270,8 +270,8 @@ public class Tile : MonoBehaviour {
 
         // Both run after the loop because they read FTriggerChild and must have all four slots
         // filled.
-        InitStateAndChecked(false);
         InitTriggerState(false);
+        InitStateAndChecked(false);
     }
 
     public void ResetData()
@@ -447,10 +447,12 @@ public class Tile : MonoBehaviour {
             case ETileKind.TiKd_Cross:
                 val = (entrance + 2) % 4;
                 break;
-            // Fork here uses 3 − entrance, which gives a different exit from GetExportTriggerDir
-            // for the same entry (e.g. entry 0 gives 3 here but 1 there).
             case ETileKind.TiKd_Fork:
-                val = 3 - entrance;
+                if (entrance < 2) {
+                    val = 1 - entrance;
+                } else {
+                    val = 5 - entrance;
+                }
                 break;
             case ETileKind.TiKd_Straight:
                 val = (entrance + 2) % 4;
