@@ -12,7 +12,6 @@ public class TCameraMgr : MonoBehaviour
     private Vector3 FCamOriQuaternion = new Vector3(45f, 0f, 0f);
     private Vector3 FMoveLeftTop = Vector3.zero;
     private Vector3 FMoveRightBottom = Vector3.zero;
-    private bool FFollowed = true;
     private bool FMainCamFollowed = true;
 
     public Vector3 MainCamOriVec3 

@@ -448,11 +448,7 @@ public class Tile : MonoBehaviour {
                 val = (entrance + 2) % 4;
                 break;
             case ETileKind.TiKd_Fork:
-                if (entrance < 2) {
-                    val = 1 - entrance;
-                } else {
-                    val = 5 - entrance;
-                }
+                val = (int)GetExportTriggerDir(aEntrance);
                 break;
             case ETileKind.TiKd_Straight:
                 val = (entrance + 2) % 4;
