@@ -16,7 +16,7 @@ public class TTileMgr : MonoBehaviour {
 	private Vector3 FTileShiftValue = Vector3.zero;
 
 	// 
-	private Mesh[] FOriginTileMesh = new Mesh[6];
+	private Mesh[] FOriginTileMesh = new Mesh[GConst.MaxTileKind];
 	
 	//
 	private byte FCrossCnt = 0;
@@ -57,11 +57,11 @@ public class TTileMgr : MonoBehaviour {
 		set {
 			byte curCol = value;
 			// Columns are clamped to 3 to 20; any value up to 3 becomes 3.
-			if (curCol > 20) {
-				curCol = 20;
+			if (curCol > GConst.MaxColTile) {
+				curCol = GConst.MaxColTile;
 			}
-			if (curCol <= 3) {
-				curCol = 3;
+			if (curCol <= GConst.MinColTile) {
+				curCol = GConst.MinColTile;
 			}
 			FCurrentCol = curCol;
 		}
@@ -74,11 +74,11 @@ public class TTileMgr : MonoBehaviour {
 		set {
 			byte curRow = value;
 			// Rows are clamped to 3 to 20 the same way.
-			if (curRow > 20) {
-				curRow = 20;
+			if (curRow > GConst.MaxRowTile) {
+				curRow = GConst.MaxRowTile;
 			}
-			if (curRow <= 3) {
-				curRow = 3;
+			if (curRow <= GConst.MinRowTile) {
+				curRow = GConst.MinRowTile;
 			}
 			FCurrentRow = curRow;
 		}
@@ -183,7 +183,7 @@ public class TTileMgr : MonoBehaviour {
 		}
 		
 		// set one originTile
-		FOriginTile = (GameObject)tile;
+		FOriginTile = tile;
 		FOriginTile.transform.position = Vector3.zero;
 	}
 	
@@ -234,14 +234,14 @@ public class TTileMgr : MonoBehaviour {
 	//-----------------------------------------------
 	// Pragma Private Function
 	//-----------------------------------------------
-	private ETileKind GetRandomTileKind(bool needCross) {
+	private ETileKind GetRandomTileKind(bool useStageData) {
 		// Range(0f, 1f) on floats includes both ends, so 1 is possible and the Cross branch
 		// accepts prob <= 1.
 		float prob = UnityEngine.Random.Range(0f, 1f);
 		
 		// Bands are laid out Straight, then Curve, then Cross. With counts 2 cross, 1 straight, 1
 		// curve: 0 to 0.25 Straight, 0.25 to 0.5 Curve, the rest Cross.
-		if (needCross) {
+		if (useStageData) {
 			if (prob >= 0f && prob < FProb_Strai) {
 				return ETileKind.TiKd_Straight;
 			} else if (prob >= FProb_Strai && prob < FProb_Strai + FProb_Curve) {
@@ -272,7 +272,7 @@ public class TTileMgr : MonoBehaviour {
 		// at -1.5 to 1.5. The -3 in Y is subtracted later, raising tiles to y = 3.
 		float shiftX = (FCurrentCol - 1) * 1f / 2f;
 		float shiftZ = (FCurrentRow - 1) * 1f / 2f;
-		FTileShiftValue = new Vector3(shiftX, -3f, shiftZ);
+		FTileShiftValue = new Vector3(shiftX, -GConst.TileBaseHeight, shiftZ);
 	}
 	
 	private void DeleteCreateTileNumber(ETileKind aKind) {
@@ -683,7 +683,7 @@ public class TTileMgr : MonoBehaviour {
 		}
 		
 		// Rotation
-		return tTemp.RotateTo(GConst.GetRotation(aClockwise, 1, 90f), 0.03f);
+		return tTemp.RotateTo(GConst.GetRotation(aClockwise, 1, GConst.RotateAngle), GConst.RotateSpeed);
 	}
 	
 	//--타일 회전 요청 from MOBILE
@@ -697,7 +697,7 @@ public class TTileMgr : MonoBehaviour {
 		}
 		
 		// Rotation
-		return aTile.SetRotateTo(GConst.GetRotation(aClockwise, 1, 90f));
+		return aTile.SetRotateTo(GConst.GetRotation(aClockwise, 1, GConst.RotateAngle));
 	}
 	
 	public void ChangeOne(int tileIdx, ETileKind chgKind) {
@@ -710,17 +710,16 @@ public class TTileMgr : MonoBehaviour {
 	// Random Get
 	public int GetRandTileIndex() {
 		if (FTileData == null) {
-			Debug.LogError("GetRandTilePosition Error: FTileData null");
+			Debug.LogError("GetRandTileIndex Error: FTileData null");
 			return -1;
 		}
 		if (FTileData.Count == 0) {
-			Debug.LogError("GetRandTilePosition Error: FTileData is empty");
+			Debug.LogError("GetRandTileIndex Error: FTileData is empty");
 			return -1;
 		}
 		// Returns a list position, which equals a tile index only while indices match their list
 		// order.
-		int randPos = UnityEngine.Random.Range(0, FTileData.Count);
-		return randPos;
+		return UnityEngine.Random.Range(0, FTileData.Count);
 	}
 	
 	//--타일 정보체크, 초기 위치값 설정 
@@ -748,7 +747,7 @@ public class TTileMgr : MonoBehaviour {
 		// Integer division: tileIdx / FCurrentCol is already truncated, so the row is tileIdx
 		// divided by the column count. Tiles are numbered row-major, e.g. with 4 columns index 6
 		// is row 1.
-		int tileRow = (int)Mathf.Floor(tileIdx / FCurrentCol);
+		int tileRow = tileIdx / FCurrentCol;
 		int tileStart = -1;
 		int tileStartMod = 0;
 		switch (aDir) {
@@ -801,9 +800,9 @@ public class TTileMgr : MonoBehaviour {
 		
 		// Lists hold boxed ints, so IndexOf matches by value. Removing a tile not in the list is a
 		// no-op.
-		int scatteredIndex = FEmptyTileOri.IndexOf(aTileIdx);
-		if (scatteredIndex != -1) {
-			FEmptyTileOri.RemoveAt(scatteredIndex);	
+		int listPos = FEmptyTileOri.IndexOf(aTileIdx);
+		if (listPos != -1) {
+			FEmptyTileOri.RemoveAt(listPos);	
 		}
 	}
 	
@@ -811,8 +810,8 @@ public class TTileMgr : MonoBehaviour {
 		if (FEmptyTileOri == null) { return; }
 		
 		// Re-adding only when absent keeps each index at most once in the free list.
-		int scatteredIndex = FEmptyTileOri.IndexOf(aTileIdx);
-		if (scatteredIndex == -1) {
+		int listPos = FEmptyTileOri.IndexOf(aTileIdx);
+		if (listPos == -1) {
 			FEmptyTileOri.Add(aTileIdx);	
 		}
 	}
@@ -828,7 +827,7 @@ public class TTileMgr : MonoBehaviour {
 		
 		// Same row-major decoding as GetDirTile: row = index / columns, column = index - row *
 		// columns.
-		int tileRow = (int)Mathf.Floor(aTileIdx / FCurrentCol);
+		int tileRow = aTileIdx / FCurrentCol;
 		
 		// Half-width of the square: level 3 gives 1, level 5 gives 2.
 		int tileInterval = (aroundLevel - 1) / 2;
@@ -836,9 +835,9 @@ public class TTileMgr : MonoBehaviour {
 		
 		int aroundRowStart = -tileInterval;
 		int aroundRowEnd = tileInterval;
-		// On the first or last row the rows beyond the edge are dropped entirely, which also drops
-		// the rows on the inner side (start and end both collapse toward the tile's row); the row
-		// bounds checks in the loop still guard the general case.
+		// On the first or last row, only the row bound beyond the edge is moved to the tile's row;
+		// the rows on the inner side are kept. The row bounds checks in the loop still guard the
+		// general case.
 		if (tileRow == 0) {
 			aroundRowStart = aroundRowStart + tileInterval;
 		} else if (tileRow == FCurrentRow - 1) {
@@ -875,7 +874,7 @@ public class TTileMgr : MonoBehaviour {
 		if (aroundLevel >= FCurrentRow) { return; }
 		if (aroundLevel >= FCurrentCol) { return; }
 		
-		int tileRow = (int)Mathf.Floor(aTileIdx / FCurrentCol);
+		int tileRow = aTileIdx / FCurrentCol;
 		
 		int tileInterval = (aroundLevel - 1) / 2;
 		int tileCol = aTileIdx - (tileRow * FCurrentCol);
@@ -930,17 +929,17 @@ public class TTileMgr : MonoBehaviour {
 	public void AddUseTileEx(int aTileIdx) {
 		if (FEmptyTileEx == null) { return; }
 		
-		int scatteredIndex = FEmptyTileEx.IndexOf(aTileIdx);
-		if (scatteredIndex != -1) {
-			FEmptyTileEx.RemoveAt(scatteredIndex);	
+		int listPos = FEmptyTileEx.IndexOf(aTileIdx);
+		if (listPos != -1) {
+			FEmptyTileEx.RemoveAt(listPos);	
 		}
 	}
 	
 	public void DelUseTileEx(int aTileIdx) {
 		if (FEmptyTileEx == null) { return; }
 		
-		int scatteredIndex = FEmptyTileEx.IndexOf(aTileIdx);
-		if (scatteredIndex == -1) {
+		int listPos = FEmptyTileEx.IndexOf(aTileIdx);
+		if (listPos == -1) {
 			FEmptyTileEx.Add(aTileIdx);	
 		}
 	}
@@ -952,7 +951,7 @@ public class TTileMgr : MonoBehaviour {
 		if (aroundLevel >= FCurrentRow) { return; }
 		if (aroundLevel >= FCurrentCol) { return; }
 		
-		int tileRow = (int)Mathf.Floor(aTileIdx / FCurrentCol);
+		int tileRow = aTileIdx / FCurrentCol;
 		
 		int tileInterval = (aroundLevel - 1) / 2;
 		int tileCol = aTileIdx - (tileRow * FCurrentCol);
@@ -991,7 +990,7 @@ public class TTileMgr : MonoBehaviour {
 		if (aroundLevel >= FCurrentRow) { return; }
 		if (aroundLevel >= FCurrentCol) { return; }
 		
-		int tileRow = (int)Mathf.Floor(aTileIdx / FCurrentCol);
+		int tileRow = aTileIdx / FCurrentCol;
 		
 		int tileInterval = (aroundLevel - 1) / 2;
 		int tileCol = aTileIdx - (tileRow * FCurrentCol);
@@ -1035,17 +1034,17 @@ public class TTileMgr : MonoBehaviour {
 	public void AddUseTileTeleport(int aTileIdx) {
 		if (FEmptyTileTeleport == null) { return; }
 		
-		int scatteredIndex = FEmptyTileTeleport.IndexOf(aTileIdx);
-		if (scatteredIndex != -1) {
-			FEmptyTileTeleport.RemoveAt(scatteredIndex);	
+		int listPos = FEmptyTileTeleport.IndexOf(aTileIdx);
+		if (listPos != -1) {
+			FEmptyTileTeleport.RemoveAt(listPos);	
 		}
 	}
 	
 	public void DelUseTileTeleport(int aTileIdx) {
 		if (FEmptyTileTeleport == null) { return; }
 		
-		int scatteredIndex = FEmptyTileTeleport.IndexOf(aTileIdx);
-		if (scatteredIndex == -1) {
+		int listPos = FEmptyTileTeleport.IndexOf(aTileIdx);
+		if (listPos == -1) {
 			FEmptyTileTeleport.Add(aTileIdx);	
 		}
 	}

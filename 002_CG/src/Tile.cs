@@ -32,7 +32,7 @@ public class Tile : MonoBehaviour {
     private bool                FRotateToGoal = true;
     private bool                FIsFinishRotate;
     /// <summary>
-    /// Number of quarter steps left in the rotation now running; RotateTo starts it at 2.
+    /// Number of steps left in the rotation now running; RotateTo starts it at 2.
     /// </summary>
     private int                 FRotatCnt;
     private Vector3             FEulerAngle;
@@ -45,8 +45,8 @@ public class Tile : MonoBehaviour {
     /// <summary>
     /// Slots by direction: 0 Up, 1 Right, 2 Bottom, 3 Left, matching the values of ETriggerDir.
     /// </summary>
-    private TileTrigger[]       FTriggerChild = new TileTrigger[4];
-    private GameObject[]        FDirPosition  = new GameObject[4];
+    private TileTrigger[]       FTriggerChild = new TileTrigger[GConst.MaxTileTrigger];
+    private GameObject[]        FDirPosition  = new GameObject[GConst.MaxTileTrigger];
     private ArrayList           FLinkedTile   = new ArrayList();
     public DFinishRotateProcess OnFinishRotate;
 
@@ -220,7 +220,7 @@ public class Tile : MonoBehaviour {
                         default:                break;
                     }
 
-                    if (n >= 0 && n < 4) {
+                    if (n >= 0 && n < GConst.MaxTileTrigger) {
                         FTriggerChild[n] = pTriggerScript;
                     }
                     
@@ -237,7 +237,7 @@ public class Tile : MonoBehaviour {
                         default:            break;
                     }
 
-                    if (j >= 0 && j < 4) {
+                    if (j >= 0 && j < GConst.MaxTileTrigger) {
                         FDirPosition[j] = objChild;
                     }
 
@@ -342,7 +342,7 @@ public class Tile : MonoBehaviour {
         // through it.
         if (Checked) { return; }
 
-        FCanLinkedTriggerNum -= 2;
+        FCanLinkedTriggerNum -= GConst.DecLinkedNumber;
         // Example: a tile with 4 open ends can be entered twice (4 → 2 → 0); a 2-end tile only
         // once.
         if ((FCanLinkedTriggerNum <= 0) || (FCanLinkedTriggerNum < 2)) { Checked = true; }
@@ -352,7 +352,7 @@ public class Tile : MonoBehaviour {
 
         // Limit on total spread; past 800 calls the tile still takes the state but passes nothing
         // on.
-        if (SafeCount >= 800) {
+        if (SafeCount >= GConst.MaxSafeLinkCount) {
             Debug.LogError("SafeCount overflow.");
             return;
         }
@@ -426,11 +426,11 @@ public class Tile : MonoBehaviour {
     public void GetDirPosition(ETriggerDir aDir, Vector3 OriPos, out Vector3 aOutPos)
     {
         byte d = (byte)aDir;
-        if (d >= 0 && d < 4) {
-            aOutPos = FDirPosition[(int)d].transform.position;
+        if (d >= 0 && d < GConst.MaxTileTrigger) {
+            aOutPos = FDirPosition[d].transform.position;
         }
         else {
-            Debug.LogError("Error: GetExportTriggerDir");
+            Debug.LogError("Error: GetDirPosition");
             aOutPos = OriPos;
         }
     }
@@ -457,7 +457,7 @@ public class Tile : MonoBehaviour {
                 break;
         }
 
-        if (val >= 0 && val < 4) {
+        if (val >= 0 && val < GConst.MaxTileTrigger) {
             return FTriggerChild[val].LinkedTile;
         }
         return null;
@@ -470,7 +470,7 @@ public class Tile : MonoBehaviour {
         if (val == ETriggerDir.TD_None) {return null;}
 
         byte k = (byte)val;
-        if (k >= 0 && k < 4) {
+        if (k >= 0 && k < GConst.MaxTileTrigger) {
                 return FTriggerChild[k];
         }
         return null;
@@ -516,7 +516,7 @@ public class Tile : MonoBehaviour {
         // tile turns.
         ClearLinked();
 
-        FRotatCnt       = 2;
+        FRotatCnt       = GConst.RotateCount;
         FEulerAngle = eulerAngle;
 
         FRotateSet.Start = FSelf.transform.eulerAngles;
@@ -560,7 +560,7 @@ public class Tile : MonoBehaviour {
         // The open-end count comes from which triggers are visible, so it must be counted after
         // they are switched.
         FTriggerNum = 0;
-        for (int i=0; i<4; i++) {
+        for (int i=0; i<GConst.MaxTileTrigger; i++) {
             if (FTriggerChild[i].Visible) {
                 ++FTriggerNum;
             }
@@ -569,11 +569,11 @@ public class Tile : MonoBehaviour {
 
     public ETriggerDir GetRandTileTriggerDir()
     {
-        int[] idx = new int[4];
+        int[] idx = new int[GConst.MaxTileTrigger];
         idx.Initialize();
 
         int k = 0;
-        for (int i=0; i<4; i++) {
+        for (int i=0; i<GConst.MaxTileTrigger; i++) {
             if (FTriggerChild[i].Visible) {
                 idx[k] = i;
                 k++;
@@ -581,8 +581,7 @@ public class Tile : MonoBehaviour {
         }
 
         if (k != 0) {
-            int aVal = idx[Random.Range(0, k)];
-            return FTriggerChild[aVal].TriDir;
+            return FTriggerChild[idx[Random.Range(0, k)]].TriDir;
         }
         return ETriggerDir.TD_None;
     }
@@ -641,7 +640,7 @@ public class Tile : MonoBehaviour {
     void SetTriggerActive(ETriggerDir aDir, bool aActive)
     {
         byte i = (byte)aDir;
-        if (i >= 0 && i < 4) {
+        if (i >= 0 && i < GConst.MaxTileTrigger) {
             if (FTriggerChild[i].Visible != aActive) {
                 FTriggerChild[i].Visible = aActive;
             }
