@@ -8,7 +8,7 @@ public class TGameMgr : MonoBehaviour {
     public bool SW_Zombie = false;
     public bool SW_Button = false;
     public bool SW_LimitItem = false;
-    private int FRaycastMask = 768;
+    private int FRaycastMask = GConst.GameLayer;
     private MyUIManager FUIMgr;         //UIMgr.
     private PackedSprite FTouch;        //Touch
     private PackedSprite FBun;          //Bun.
@@ -36,10 +36,9 @@ public class TGameMgr : MonoBehaviour {
     private int FStageID;                   //StageID.
     private EGameOutcome FGameOutcome;      //遊戲結果.
     private bool FItemSelected;             //道具已被選取.
-    private int FTempBouns;
     private PlayerStage FCurSavePlayerStage;
     private ItemInfo FCurUseItem = ItemInfo.zero;                 //目前使用的道具.
-    private PlayerItem[] FTempPlayerItem = new PlayerItem[3];     //道具欄道具.
+    private PlayerItem[] FTempPlayerItem = new PlayerItem[GConst.MaxPlayerBagItem];     //道具欄道具.
     public TTileMgr TileMgr {
         get { return FTileMgr; }
     }
@@ -206,7 +205,7 @@ public class TGameMgr : MonoBehaviour {
         FUIMgr.ClickPause();
     }    
     #region Main Game Update.
-    private float FThroughTime = 0f;         //已經過去的時間.
+    private float FRemainTime = 0f;         //剩餘的時間(ms).
     private float FStandbyTime = 1500f;      //Stadby 多少ms.
     private float FUpdateGUITime = 0;        //update gui time.
     private float FShowEndTime = 6000f;      //關卡結束GUI要多久才顯示.    
@@ -283,7 +282,7 @@ public class TGameMgr : MonoBehaviour {
         }
         FUpdateGUITime = 0;     
         //設定時間.
-        FUIMgr.SetRemainTime(FThroughTime);
+        FUIMgr.SetRemainTime(FRemainTime);
     }
     //更新關卡指標.
     private void UpdateGuideFinger(){
@@ -302,7 +301,7 @@ public class TGameMgr : MonoBehaviour {
             UseItemDropCamera();
         }
         if (GUI.Button(new Rect(120f, 200f, 100f, 100f), "AddTime")){
-            AddThroughTime(10000f);
+            AddRemainTime(10000f);
         }
     }
     //Effect.
@@ -343,7 +342,7 @@ public class TGameMgr : MonoBehaviour {
         FUIMgr.ClearSelectButtonBox();
         FUIMgr.SetGoal(FRoleMgr.Player.GoalCount, FCurtStageInfo.Goal);
         FUIMgr.SetBonus(Main.MainMgr.DataMgr.PlayerBonus);
-        FUIMgr.SetRemainTime(FThroughTime);
+        FUIMgr.SetRemainTime(FRemainTime);
         FUIMgr.SetStage(FCurtStageInfo.Class, FCurtStageInfo.Stage);
         ReflashBagItem();
     }
@@ -396,7 +395,7 @@ public class TGameMgr : MonoBehaviour {
         TeachModeRotateTile();
         FStandbyTime = 1500f;
         FReadyGoSoundTime = 1f;
-        FThroughTime = FCurtStageInfo.StageTime * 1000f;
+        FRemainTime = FCurtStageInfo.StageTime * 1000f;
         FUpdateGUITime = 0f;
         FShowEndTime = 6000f;
         FTimeUpSoundPlayed = false;
@@ -524,29 +523,29 @@ public class TGameMgr : MonoBehaviour {
     }
     //更新剩餘時間
     void UpdateTimeRemaining(){
-        // FThroughTime counts down in milliseconds. For example, StageTime 60 starts at 60000 and
+        // FRemainTime counts down in milliseconds. For example, StageTime 60 starts at 60000 and
         // loses deltaTime*1000 each frame. It is clamped at 0 so the lose check below fires
         // exactly once.
         if(FState == EGameState.GState_Start && FGameOutcome == EGameOutcome.GOutcome_None){
-            if(FThroughTime > 0f){
-                FThroughTime -= Time.deltaTime * 1000f;
-                if(FThroughTime < 0){
-                    FThroughTime = 0f;
+            if(FRemainTime > 0f){
+                FRemainTime -= Time.deltaTime * 1000f;
+                if(FRemainTime < 0){
+                    FRemainTime = 0f;
                 }
                 // Time added back above 5000 ms re-arms the warning. The warning sound and effect
                 // can then replay if the clock drops below 5000 ms again.
-                if(FTimeUpSoundPlayed && FThroughTime > 5000f){
+                if(FTimeUpSoundPlayed && FRemainTime > GConst.TimeUpSoundTime){
                     FTimeUpSoundPlayed = false;
                     FUIMgr.StopEffect_TimeUp();
                 }
-                if(!FTimeUpSoundPlayed && FThroughTime <= 5000f){
+                if(!FTimeUpSoundPlayed && FRemainTime <= GConst.TimeUpSoundTime){
                     FTimeUpSoundPlayed = true;
                     Main.MainMgr.PlaySoundOneShot("6067_1");
                     FUIMgr.PlayEffect_TimeUp();
                 }
             }
             //無時間可以使用or怪物撞到玩家.
-            if(FThroughTime <= 0f){
+            if(FRemainTime <= 0f){
                 // With SW_TimeUp set, the clock stays at 0 and the game never ends by timeout.
                 if(SW_TimeUp){
                     return ;        
@@ -658,7 +657,7 @@ public class TGameMgr : MonoBehaviour {
                 Main.MainMgr.DataMgr.UnlockPlayerStage(FCurtStageInfo.NextStageID);
                 SaveCurrentRecord();
                 FUIMgr.ShowWinUI();
-                FUIMgr.SetStageWinInfo(FThroughTime, FRoleMgr.Player.GoalCount, FCurtStageInfo);
+                FUIMgr.SetStageWinInfo(FRemainTime, FRoleMgr.Player.GoalCount, FCurtStageInfo);
                 break;
             case EGameOutcome.GOutcome_Lose:
                 //紀錄失敗紀錄.
@@ -670,12 +669,6 @@ public class TGameMgr : MonoBehaviour {
     }
     #endregion
     #region Change State.
-    /// <summary>
-    /// Change State.
-    /// </summary>
-    /// <param name='aSta'>
-    /// A sta.
-    /// </param>
     private EGameState FState;
     private EGameState FLastState;
     /// <summary>
@@ -758,10 +751,10 @@ public class TGameMgr : MonoBehaviour {
         // Item raycast mode swaps the hit mask. Leaving it also clears the selected item box in
         // the UI.
         if(FUseItemRaycast){
-            FRaycastMask = 3072;     
+            FRaycastMask = GConst.ItemLayer | GConst.MonsterLayer;     
         }
         else{
-            FRaycastMask = 768;  
+            FRaycastMask = GConst.GameLayer;  
             FUIMgr.ClearSelectButtonBox();
         }
         Debug.Log(FUseItemRaycast);
@@ -769,7 +762,7 @@ public class TGameMgr : MonoBehaviour {
     //使用道具後, 反回點擊模式.
     private void ReturnClickMode(){
         FUseItemRaycast = false;
-        FRaycastMask = 768;
+        FRaycastMask = GConst.GameLayer;
         FCurUseItem = ItemInfo.zero;
         FUIMgr.ClearSelectButtonBox();
     }
@@ -826,13 +819,13 @@ public class TGameMgr : MonoBehaviour {
         int _tmpProb = UnityEngine.Random.Range(1,1001);
         int _tmpBound = 0;
         int _tmpBonusTotol = 0;
-        int _tmpccc = 0;
+        int _tmpIdx = 0;
         foreach(int _tmpVal in Main.MainMgr.TheRewardProb){
             _tmpBonusTotol += _tmpVal;
             if (_tmpProb>_tmpBound && _tmpProb<=_tmpBonusTotol){
-                return Main.MainMgr.TheRewardCoin[_tmpccc];
+                return Main.MainMgr.TheRewardCoin[_tmpIdx];
             }
-            _tmpccc++;
+            _tmpIdx++;
             _tmpBound=_tmpBonusTotol;
         }
         return 1;
@@ -1050,7 +1043,7 @@ public class TGameMgr : MonoBehaviour {
         // The drag item lasts 15 seconds. The countdown runs only in GState_Start with no outcome,
         // so it stops during pause and standby.
         if(isDrag){
-            FDragCameraUpdateTime = 15f;
+            FDragCameraUpdateTime = GConst.ItemDragCameraTime;
         }
         IsDragCamera = isDrag;
     }
@@ -1140,8 +1133,8 @@ public class TGameMgr : MonoBehaviour {
     /// </summary>
     void SaveCurrentRecord(){
         //計算分數與星星.
-        float _tmpBounus = FThroughTime % 1000f;
-        int _tmpTime = (int)(FThroughTime / 1000f);
+        float _tmpBounus = FRemainTime % 1000f;
+        int _tmpTime = (int)(FRemainTime / 1000f);
         if(_tmpBounus > 0f){
             _tmpTime ++;
        }
@@ -1223,10 +1216,9 @@ public class TGameMgr : MonoBehaviour {
         // skips index 7 for that reason. Index i maps to EItemKind i+1, and undefined kinds are
         // skipped.
         if (FCurtStageInfo.ItemNum[7] != 0){
-            EItemKind _tmpItemKind = EItemKind.IK_Goal;
-            RandomGenerateItem(FCurtStageInfo.ItemNum[7], _tmpItemKind);
+            RandomGenerateItem(FCurtStageInfo.ItemNum[7], EItemKind.IK_Goal);
         }
-        for (int i = 0; i < 15; i++){
+        for (int i = 0; i < GConst.MaxStageItem; i++){
             if(i == 7){
                 continue;
             }
@@ -1309,7 +1301,7 @@ public class TGameMgr : MonoBehaviour {
         ReflashBagItem();   
     }
     void ReflashBagItem(){
-        for (int i = 0; i < 3; i++){
+        for (int i = 0; i < GConst.MaxPlayerBagItem; i++){
             FTempPlayerItem[i] = PlayerItem.zero;
             int _tmpItemID = Main.MainMgr.DataMgr.GetPlayerBagItemIDFormIndex(i);
             if (_tmpItemID == 0){
@@ -1323,7 +1315,7 @@ public class TGameMgr : MonoBehaviour {
         if(aIdx < 0){
             return 0;
         }
-        if(aIdx >= 3){      //三個灰框.
+        if(aIdx >= GConst.MaxPlayerBagItem){      //三個灰框.
             return 0;
         }
         return Main.MainMgr.DataMgr.GetPlayerBagItemCount(aIdx);
@@ -1377,7 +1369,7 @@ public class TGameMgr : MonoBehaviour {
         if(aIdx < 0){
             return ;
         }
-        if(aIdx >= 3){      //三個灰框.
+        if(aIdx >= GConst.MaxPlayerBagItem){      //三個灰框.
             return ;
         }
         //道具欄的道具id.
@@ -1459,16 +1451,16 @@ public class TGameMgr : MonoBehaviour {
         GameWin();
     }
     public void OnPlayerAddTime(){
-        AddThroughTime(5000f);      //可以設定加多少.
+        AddRemainTime(GConst.ItemAddTime);      //可以設定加多少.
     }
-    private void AddThroughTime(float addTime){
+    private void AddRemainTime(float addTime){
         // Added time is capped at the stage's full time. For example, a 60 s stage with 58000 ms
         // left plus 5000 ends at 60000, not 63000.
-        float _tmpThroughTime = FThroughTime + addTime;
-        if (_tmpThroughTime > (FCurtStageInfo.StageTime * 1000f)){
-            _tmpThroughTime = (FCurtStageInfo.StageTime * 1000f);
+        float _tmpRemainTime = FRemainTime + addTime;
+        if (_tmpRemainTime > (FCurtStageInfo.StageTime * 1000f)){
+            _tmpRemainTime = (FCurtStageInfo.StageTime * 1000f);
         }
-        FThroughTime = _tmpThroughTime;  
+        FRemainTime = _tmpRemainTime;  
         FUIMgr.PlayEffect_Time();       //加時間特效.
     }
     public void OnPlayerAddCoin(){
@@ -1488,16 +1480,16 @@ public class TGameMgr : MonoBehaviour {
         FRoleMgr.PlayerDead();
     }
     bool IsPlayBunEffect(int useItemID){
-        if (useItemID == 19){
+        if (useItemID == (int)EItemKind.IK_Bomb){
             return true;
         }
-        if (useItemID == 18){
+        if (useItemID == (int)EItemKind.IK_Ash){
             return true;
         }
-        if (useItemID == 16){
+        if (useItemID == (int)EItemKind.IK_Garlic){
             return true;
         }
-        if (useItemID == 17){
+        if (useItemID == (int)EItemKind.IK_StinkyBomb){
             return true;
         }
         return false;
@@ -1567,7 +1559,7 @@ public class TGameMgr : MonoBehaviour {
         return true;
     }   
     /// <summary>
-    /// Moblies the touch.
+    /// Routes touch input to MoblieTouch or DesktopTouch by platform.
     /// </summary>
     public void UpdateDetectionTouch(){
         switch(Application.platform)
@@ -1583,11 +1575,10 @@ public class TGameMgr : MonoBehaviour {
     }
     private bool TestTouch(Vector3 aPos,out RaycastHit aHit){
         bool _tmpTouchIsOnUI = false;
-        Vector2 _tmpMousePos = new Vector2(aPos.x, Screen.height - aPos.y);
         // UI hits are checked first on the UI camera so a tap on a button never also rotates a
         // tile or uses an item.
         Ray ray = FUIMgr.UICamera.ScreenPointToRay(aPos);         //按了UICamera,
-        if(Physics.Raycast(ray, 100, 4096)){
+        if(Physics.Raycast(ray, 100, GConst.MainUILayer)){
             _tmpTouchIsOnUI = true;
         }
         if(_tmpTouchIsOnUI){
@@ -1663,7 +1654,7 @@ public class TGameMgr : MonoBehaviour {
         FItemMgr.DisappearAllSelectTip();       //有使用道具了,消除提示.
         //播放Bun特效.
         if(IsPlayBunEffect(FCurUseItem.ID)){
-            PlayBunEffect(hit.transform.gameObject.transform.position);
+            PlayBunEffect(hit.transform.position);
         }
         UpdateTeachItem(FCurUseItem.ID);
         // Click mode and the bag display are reset only after a successful use. A failed
@@ -1676,7 +1667,7 @@ public class TGameMgr : MonoBehaviour {
             case 4:
                 int _tmpTeachStep = FUIMgr.InGameTeachStep;
                 if(_tmpTeachStep == 0){
-                    if(itemID == 19){
+                    if(itemID == (int)EItemKind.IK_Bomb){
                         FUIMgr.AddInGameTeachItemStep();
                         FUIMgr.ReflashTeachItemFinger();
                     }                    
@@ -1702,7 +1693,7 @@ public class TGameMgr : MonoBehaviour {
                 UseItemDropCamera();
                 break;
             case EItemKind.IK_AddTime:
-                AddThroughTime(10000f);
+                AddRemainTime(GConst.ItemAddTimeForImmediateItem);
                 break;
             case EItemKind.IK_Tip:
                 EnableKeyTip();
@@ -1753,9 +1744,6 @@ public class TGameMgr : MonoBehaviour {
         }
     }
     public void DesktopTouch(){     
-        // rotateBG is always true, so the left button rotates in the current RotateClockwise
-        // direction. The right button rotates the opposite way.
-        bool rotateBG = true;
         if(!FCameraMgr.MainCamera){
             return; 
         }
@@ -1773,7 +1761,7 @@ public class TGameMgr : MonoBehaviour {
             if(FUseItemRaycast){
                 DoUseItem(_tmpHitObject);
             }else{
-                RotateHitTile(_tmpHitObject, (rotateBG==RotateClockwise));    
+                RotateHitTile(_tmpHitObject, RotateClockwise);    
             }   
         }else if(Input.GetMouseButtonDown(1)){          // right button.
             RaycastHit _tmpHitObject;
@@ -1817,22 +1805,22 @@ public class TGameMgr : MonoBehaviour {
         _tmpMoveVec *=  GConst.GetCameraDragSpeed();      //拖曳速度.
         _tmpMoveVec = new Vector3(-_tmpMoveVec.x, 0f, -_tmpMoveVec.z);
         
-        CharacterController _tmpGO =  FCameraMgr.MainCamera.GetComponent<CharacterController>();
-        if(!_tmpGO){
+        CharacterController _tmpController =  FCameraMgr.MainCamera.GetComponent<CharacterController>();
+        if(!_tmpController){
             return ;
         }
         // The position is saved before moving so a move that leaves the allowed circle can be
         // undone whole, instead of clamped.
         Vector3 _tmpCurCamPos = FCameraMgr.MainCamera.transform.position;
-        _tmpGO.Move(_tmpMoveVec * Time.deltaTime);
-        if(FixCameraRange()){
+        _tmpController.Move(_tmpMoveVec * Time.deltaTime);
+        if(IsCameraOutOfRange()){
             FCameraMgr.MainCamera.transform.position = _tmpCurCamPos;
         }
     }
     /// <summary>
-    /// Fixs the camera.範圍修正.
+    /// True when the dragged camera has left the allowed range.
     /// </summary>
-    private bool FixCameraRange(){
+    private bool IsCameraOutOfRange(){
         if(!FCameraMgr.MainCamera){
             return false;
         }
