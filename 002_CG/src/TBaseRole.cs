@@ -139,7 +139,7 @@ public class TBaseRole : MonoBehaviour
         Self.collider.isTrigger = true;
         Self.rigidbody.useGravity = false;
         // Only Y may move, so a falling piece drops straight down without drifting or tipping.
-        Self.rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+        Self.rigidbody.constraints = GConst.Freeze_UseGarvity;
         InitMoveSetting();
         AniState = ERoleAni.RS_None;
     }
@@ -246,7 +246,7 @@ public class TBaseRole : MonoBehaviour
     {
         Self.collider.isTrigger = false;
         Self.rigidbody.useGravity = true;  
-        rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+        rigidbody.constraints = GConst.Freeze_UseGarvity;
     }
 
     public void UpdateFollowTile()
@@ -366,7 +366,7 @@ public class TBaseRole : MonoBehaviour
         {
             return;
         }
-        FRotatCnt = 2;
+        FRotatCnt = GConst.RotateCount;
         FEulerAngle = eulerAngle;
         FRotateSet.Start = Self.transform.eulerAngles;
         FRotateSet.End = Self.transform.eulerAngles + eulerAngle;

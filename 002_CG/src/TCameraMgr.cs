@@ -9,7 +9,7 @@ public class TCameraMgr : MonoBehaviour
 {
     private Camera FMainCamera;
     private Vector3 FMainCamOriVec3 = new Vector3(0f, 5f, 0f);
-    private Vector3 FCamOriQuaternion = new Vector3(45f, 0f, 0f);
+    private Vector3 FCamOriEulerAngles = new Vector3(45f, 0f, 0f);
     private Vector3 FMoveLeftTop = Vector3.zero;
     private Vector3 FMoveRightBottom = Vector3.zero;
     private bool FMainCamFollowed = true;
@@ -18,9 +18,9 @@ public class TCameraMgr : MonoBehaviour
     {
         get{ return FMainCamOriVec3; }
     }
-    public Vector3 CamOriQuaternion 
+    public Vector3 CamOriEulerAngles 
     {
-        get{ return FCamOriQuaternion; }
+        get{ return FCamOriEulerAngles; }
     }
     public Vector3 MoveLeftTop 
     {
@@ -79,7 +79,8 @@ public class TCameraMgr : MonoBehaviour
     void UpdateMinaCamPos(Vector3 goalPos)
     {
         // Lerp factor is deltaTime * 1.5, so at 60 fps the camera closes about 2.5% of the gap
-        // each frame; above about 0.67 s per frame it would overshoot past 1.
+        // each frame; above about 0.67 s per frame the factor passes 1 and Lerp, which clamps,
+        // puts the camera on the goal.
         FMainCamera.transform.position = GetLerpPosition(FMainCamera.transform.position, goalPos, Time.deltaTime * 1.5F);
     }
 
@@ -119,12 +120,12 @@ public class TCameraMgr : MonoBehaviour
 
             //2, compare with the plane.
             float x = aPlaneLeftTop.x - topLeftPoint.x;
-            float y = aPlaneLeftTop.z - topLeftPoint.z;
-            Vector3 leftTop = new Vector3(x, 0f, y);
+            float z = aPlaneLeftTop.z - topLeftPoint.z;
+            Vector3 leftTop = new Vector3(x, 0f, z);
 
             x = aPlaneRightBottom.x - bottomRightPoint.x;
-            y = aPlaneRightBottom.z - bottomRightPoint.z;
-            Vector3 rightBottom = new Vector3(x, 0f, y);
+            z = aPlaneRightBottom.z - bottomRightPoint.z;
+            Vector3 rightBottom = new Vector3(x, 0f, z);
 
             FMoveLeftTop = leftTop;
             FMoveRightBottom = rightBottom;
@@ -255,6 +256,6 @@ public class TCameraMgr : MonoBehaviour
 
     public void OriginMainCamRotate()
     {
-        SetMainCamRotate(FCamOriQuaternion);
+        SetMainCamRotate(FCamOriEulerAngles);
     }
 }

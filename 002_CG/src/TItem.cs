@@ -152,7 +152,7 @@ public class TItem : MonoBehaviour {
 		FSelect = Instantiate(OriginSelect) as GameObject;
 		FSelect.transform.parent = Self.transform;
 		FSelect.transform.localPosition = Vector3.zero;
-		FSelect.layer = 10;
+		FSelect.layer = GConst.ItemLayerNumber;
 		
 		DisappearSelect();
 	}
@@ -192,7 +192,7 @@ public class TItem : MonoBehaviour {
 	/// Obstacle and direction kinds return false; every other kind, including kinds added later,
 	/// returns true.
 	/// </summary>
-	public bool PlayEatEffect () {
+	public bool HasEatEffect () {
         switch (this.Kind) {
             case EItemKind.IK_Rock:
             case EItemKind.IK_Iron:

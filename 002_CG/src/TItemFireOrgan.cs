@@ -12,8 +12,8 @@ public class TItemFireOrgan : TItem
   public GameObject IceEffect;
   private PackedSprite FIcePackedSprite;
   private bool FDoUpdateFreeze;
-  private float FFreezeSwitchTime = 5f;
-  private float FBurnSwitchTime = 2f;
+  private float FFreezeSwitchTime = GConst.FireOrganFreezeTime;
+  private float FBurnSwitchTime = GConst.FireOrganBurnSwitchTime;
 
   public bool IsBurn;
   public bool PlayerInside;
@@ -45,7 +45,7 @@ public class TItemFireOrgan : TItem
       {
         IsBurn = !IsBurn;
 
-        FBurnSwitchTime = 2f;
+        FBurnSwitchTime = GConst.FireOrganBurnSwitchTime;
         SwitchFire(IsBurn);
       }
     }
@@ -79,7 +79,7 @@ public class TItemFireOrgan : TItem
 
   public void SwitchFireOrganEffect(bool useFire)
   {
-    FBurnSwitchTime = 2f;
+    FBurnSwitchTime = GConst.FireOrganBurnSwitchTime;
     IsBurn = useFire;
 
     SwitchFire(useFire);
@@ -119,7 +119,7 @@ public class TItemFireOrgan : TItem
 
     // Both timers reset here, so re-freezing always restores the full 5 seconds.
     FDoUpdateFreeze = active;
-    FFreezeSwitchTime = 5f;
+    FFreezeSwitchTime = GConst.FireOrganFreezeTime;
 
     IceAni.SetActiveRecursively(playAni);
     if(!playAni) return;

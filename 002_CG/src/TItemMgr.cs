@@ -321,7 +321,7 @@ public class TItemMgr : MonoBehaviour
 
       // Monster targets are matched with their kind number plus 101, keeping them apart from item
       // kinds.
-      int enemyFlyMonster = (int)tMonster.Kind + 101;
+      int enemyFlyMonster = (int)tMonster.Kind + GConst.BaseMonsterKind;
       if(useItem.Enemy != enemyFlyMonster) break;
 
       Main.MainMgr.GameMgr.RoleMgr.UseItemRepelFlyMonster(tMonster.Index);
@@ -332,7 +332,7 @@ public class TItemMgr : MonoBehaviour
       TZombie tZombie = hitObj.GetComponent<TZombie>();
       if(!tZombie) break;
       // 103 is the Enemy value that matches every zombie.
-      if(useItem.Enemy != 103) break;
+      if(useItem.Enemy != GConst.MonsterKindZombie) break;
 
       Main.MainMgr.PlaySoundOneShot("6021");
       Main.MainMgr.PlaySoundOneShot("6059");

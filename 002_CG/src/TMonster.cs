@@ -13,7 +13,7 @@ public class TMonster : MonoBehaviour
   private GameObject FSelect;
 
   public int Index;
-  public float CurSpeed = 0.4f;
+  public float CurSpeed = GConst.MonsterSpeed;
   public EMonsterKind Kind;
 
   public bool PlayedSound;
@@ -137,7 +137,7 @@ public class TMonster : MonoBehaviour
 
     if(Slowed)
     {
-      aDir = aDir * 0.5f;
+      aDir = aDir * GConst.SlowSpeedValue;
     }
 
     FSelf.transform.position += aDir;
@@ -165,7 +165,7 @@ public class TMonster : MonoBehaviour
   {
     Tracking = false;
     FIsWaitTrack = true;
-    FWaitingTime = 5f;
+    FWaitingTime = GConst.FlyMonsterWaitTime;
   }
 
   public void StartTracking()
@@ -219,7 +219,7 @@ public class TMonster : MonoBehaviour
     FSelect.transform.localPosition = Vector3.zero;
     FSelect.name = OriginSelect.name;
     // The new marker goes on layer 11 and starts hidden.
-    FSelect.layer = 11;
+    FSelect.layer = GConst.MonsterLayerNumber;
 
     DisappearSelect();
   }

@@ -19,8 +19,8 @@ public class TRoleMgr : MonoBehaviour
     /// A null slot counts as empty; FindEmptyFlyMonster reuses the lowest free index, so ids are
     /// not unique over time.
     /// </summary>
-    private TMonster[] FFlyMonster = new TMonster[3];
-    private TZombie[] FZombie = new TZombie[20];
+    private TMonster[] FFlyMonster = new TMonster[GConst.MaxFlyMonster];
+    private TZombie[] FZombie = new TZombie[GConst.MaxZombie];
     private TPlayer FPlayer;
 // Propetry:
     public TPlayer Player
@@ -58,7 +58,7 @@ public class TRoleMgr : MonoBehaviour
         FZombieSoundTime = 0f;
         // The zombie sound plays after a random wait of 10 to 15 seconds, drawn again after each
         // play.
-        FZombieSoundWaitTime = UnityEngine.Random.Range(10f, 15f);
+        FZombieSoundWaitTime = UnityEngine.Random.Range(GConst.MinSecZombieSound, GConst.MaxSecZombieSound);
     }
 
     public void Init()
@@ -81,14 +81,14 @@ public class TRoleMgr : MonoBehaviour
     private void UpdateDistance()
     {
         IsNearestSound = false;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (!FFlyMonster[i]) continue;
 
             Vector2 target = new Vector2(FFlyMonster[i].Position.x, FFlyMonster[i].Position.z);
             Vector2 player = new Vector2(FPlayer.Position.x, FPlayer.Position.z);
             Vector2 dis = player - target;
-            if (dis.magnitude <= 4.5f)
+            if (dis.magnitude <= GConst.FlyMonsterSoundDis)
             {
                 IsNearestSound = true;
                 // PlayedSound keeps the one-shot cry to once per monster, while the loop below
@@ -130,7 +130,7 @@ public class TRoleMgr : MonoBehaviour
         if (FZombieSoundTime >= FZombieSoundWaitTime)
         {
             FZombieSoundTime = 0f;
-            FZombieSoundWaitTime = UnityEngine.Random.Range(10f, 15f);
+            FZombieSoundWaitTime = UnityEngine.Random.Range(GConst.MinSecZombieSound, GConst.MaxSecZombieSound);
             Main.MainMgr.PlaySoundOneShot("6024");
         }   
     }
@@ -142,13 +142,13 @@ public class TRoleMgr : MonoBehaviour
         // shows no tips.
         switch (useItem.Enemy)
         {
-            case 101:
+            case GConst.MonsterKindGhost:
                 ApperAllMonsterSelectTip(EMonsterKind.MK_Ghost);
                 break;
-            case 102:
+            case GConst.MonsterKindPtr:
                 ApperAllMonsterSelectTip(EMonsterKind.MK_Ptr);
                 break;
-            case 103:
+            case GConst.MonsterKindZombie:
                 AppearAllZombieSelectTip();
                 break;
         }
@@ -228,13 +228,13 @@ public class TRoleMgr : MonoBehaviour
         }
 
         // 先随机一个地点
-        return(new Vector3(vConfigRange.x, 3.15f, vConfigRange.y));
+        return(new Vector3(vConfigRange.x, GConst.FlyMonsterHeight, vConfigRange.y));
     }
 
 
     public int AddFlyMonster(EMonsterKind aKind)
     {
-        if (FFlyMonsterCount >= 3) return -1;
+        if (FFlyMonsterCount >= GConst.MaxFlyMonster) return -1;
 
         int idx = FindEmptyFlyMonster();
         if (idx == -1) return -1;
@@ -291,7 +291,7 @@ public class TRoleMgr : MonoBehaviour
         // decides.
         if (FFlyMonsterCount < 0) return(false);
         if (aIdx < 0) return(false);
-        if (aIdx >= 3) return(false);
+        if (aIdx >= GConst.MaxFlyMonster) return(false);
         if (FFlyMonster[aIdx] == null) return(false);
 
         Destroy(FFlyMonster[aIdx].Self);
@@ -304,7 +304,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FFlyMonsterCount < 0) return;
 
-        for(int i = 0; i < 3; i++)
+        for(int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if(FFlyMonster[i] != null)
             {
@@ -317,7 +317,7 @@ public class TRoleMgr : MonoBehaviour
 
     private int FindEmptyFlyMonster()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (FFlyMonster[i]) continue;
 
@@ -328,7 +328,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void ActiveFlyMonster()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if(FFlyMonster[i])
             {
@@ -339,7 +339,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void StopFlyMonster()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (FFlyMonster[i])
             {
@@ -350,7 +350,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void PlayFlyMonsterAni(ERoleAni aAni)
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (FFlyMonster[i])
             {
@@ -363,7 +363,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FFlyMonsterCount < 0) return;
         if (aIdx < 0) return;
-        if (aIdx >= 3) return;
+        if (aIdx >= GConst.MaxFlyMonster) return;
         if (FFlyMonster[aIdx] == null) return;
 
         EMonsterKind kind = FFlyMonster[aIdx].Kind;
@@ -398,7 +398,7 @@ public class TRoleMgr : MonoBehaviour
     public void DropFlyMonsterToScene(int aGhostNum, int aDragonNum)
     {
         int totalNum = aGhostNum + aDragonNum;
-        if (totalNum > 3) totalNum = 3;
+        if (totalNum > GConst.MaxFlyMonster) totalNum = GConst.MaxFlyMonster;
 
         int curGhostNum = 0;
         // Ghosts fill the first aGhostNum places and pterodactyls the rest, capped at 3; with 2
@@ -421,7 +421,7 @@ public class TRoleMgr : MonoBehaviour
     // 显示当前所有活动的怪物 可杀死Tip
     private void ApperAllMonsterSelectTip(EMonsterKind aKind)
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (!FFlyMonster[i]) continue;
 
@@ -434,7 +434,7 @@ public class TRoleMgr : MonoBehaviour
     // 让所有活动的怪物 消失Tip
     private void DisapperAllMonsterSelectTip()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GConst.MaxFlyMonster; i++)
         {
             if (!FFlyMonster[i]) continue;
 
@@ -444,7 +444,7 @@ public class TRoleMgr : MonoBehaviour
 //------------------------------- >Zombie
     public int AddZombie()
     {
-        if (FZombieCount >= 20) return -1;
+        if (FZombieCount >= GConst.MaxZombie) return -1;
 
         int idx = FindEmptyZombie();
         if (idx == -1) return -1;
@@ -486,7 +486,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return (false);
         if (aIdx < 0) return (false);
-        if (aIdx >= 20) return (false);
+        if (aIdx >= GConst.MaxZombie) return (false);
         if (FZombie[aIdx] == null) return (false);
 
         Destroy(FZombie[aIdx].Self);
@@ -499,7 +499,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return;
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i] != null)
             {
@@ -515,7 +515,7 @@ public class TRoleMgr : MonoBehaviour
 
     private int FindEmptyZombie()
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i]) continue;
 
@@ -526,7 +526,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void DropZombieToScene(int aNum)
     {
-        if(aNum > 20) aNum = 20;
+        if(aNum > GConst.MaxZombie) aNum = GConst.MaxZombie;
         for(int i = 0; i < aNum; i++)
         {
             AddZombie();
@@ -537,7 +537,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return;
         if (aIdx < 0) return;
-        if (aIdx >= 20) return;
+        if (aIdx >= GConst.MaxZombie) return;
         if (FZombie[aIdx] == null) return;
 
         FZombie[aIdx].PlayAni(ERoleAni.RS_Walk);
@@ -564,7 +564,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return;
         if (aIdx < 0) return;
-        if (aIdx >= 20) return;
+        if (aIdx >= GConst.MaxZombie) return;
         if (FZombie[aIdx] == null) return;
 
         Main.MainMgr.DataMgr.AddPlayerAch(EAchievementKind.Ach_KillZombie);
@@ -575,7 +575,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void ActiveAllZombie()
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i])
             {
@@ -586,7 +586,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void PlayZombieAni(ERoleAni aAni)
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i])
             {
@@ -600,7 +600,7 @@ public class TRoleMgr : MonoBehaviour
     /// </summary>
     public void CheckRotateZombie(int tileIdx, bool aClockwise)
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i] && FZombie[i].CurrentTile == tileIdx)
             {
@@ -614,7 +614,7 @@ public class TRoleMgr : MonoBehaviour
     /// <returns>Bool</returns>
     public bool CheckZombieOnTile(int tileIdx)
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             // Returns false as soon as a moving zombie is on the tile; idle zombies or an empty
             // tile give true.
@@ -627,21 +627,21 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return;
         if (aIdx < 0) return;
-        if (aIdx >= 20) return;
+        if (aIdx >= GConst.MaxZombie) return;
         if (FZombie[aIdx] == null) return;
 
         // A zombie in the middle of a move does not turn with its tile.
         if (FZombie[aIdx].Moving) return;
 
         FZombie[aIdx].FollowTile = true;
-        FZombie[aIdx].RotateTo(GConst.GetRotation(aClockWise, 1, 90f), 0.03f);
+        FZombie[aIdx].RotateTo(GConst.GetRotation(aClockWise, 1, GConst.RotateAngle), GConst.RotateSpeed);
     }
 
     public void ReflashAllZombieMovePosition()
     {
         if (FZombieCount < 0) return;
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i])
             {
@@ -654,7 +654,7 @@ public class TRoleMgr : MonoBehaviour
     {
         if (FZombieCount < 0) return;
         if (aIdx < 0) return;
-        if (aIdx >= 20) return;
+        if (aIdx >= GConst.MaxZombie) return;
         if (FZombie[aIdx] == null) return;
 
         // FollowTile is cleared before the Moving check, so a rotation's follow state ends even
@@ -663,16 +663,16 @@ public class TRoleMgr : MonoBehaviour
 
         if (FZombie[aIdx].Moving) return;
         Tile newTile;
-        ETriggerDir newExpDir;
+        ETriggerDir newEnterDir;
         // The next goal comes from the current tile and the side it entered through; with no
         // linked tile or no exit the zombie only plays its walk animation.
-        Main.MainMgr.GameMgr.TileMgr.GetGoalTile(FZombie[aIdx].CurrentTile, FZombie[aIdx].CurEnterDir, out newTile, out newExpDir);
+        Main.MainMgr.GameMgr.TileMgr.GetGoalTile(FZombie[aIdx].CurrentTile, FZombie[aIdx].CurEnterDir, out newTile, out newEnterDir);
         if(newTile == null)
         {
             FZombie[aIdx].PlayAni(ERoleAni.RS_Walk);
             return;
         }
-        if(newExpDir == ETriggerDir.TD_None)
+        if(newEnterDir == ETriggerDir.TD_None)
         {
             FZombie[aIdx].PlayAni(ERoleAni.RS_Walk);
             return;
@@ -682,22 +682,22 @@ public class TRoleMgr : MonoBehaviour
         FZombie[aIdx].CurrentTile = newTile.Index;
         // The exit side of the old tile becomes the entry side on the new tile, which the next
         // GetGoalTile call depends on.
-        FZombie[aIdx].CurEnterDir = newExpDir;
+        FZombie[aIdx].CurEnterDir = newEnterDir;
         
-        ETriggerDir newEntDir = newTile.GetExportTriggerDir(newExpDir);
-        FZombie[aIdx].CurExpDir = newEntDir;
+        ETriggerDir newExpDir = newTile.GetExportTriggerDir(newEnterDir);
+        FZombie[aIdx].CurExpDir = newExpDir;
 
         Vector3 entPos = newTile.Position;
         Vector3 expPos = entPos;
-        newTile.GetDirPosition(newEntDir, expPos, out expPos);
+        newTile.GetDirPosition(newExpDir, expPos, out expPos);
         // Zombies take 0.8 seconds per tile, slower than the player's 0.6.
-        FZombie[aIdx].MoveTo(entPos, expPos, 0.8f);
+        FZombie[aIdx].MoveTo(entPos, expPos, GConst.ZombieWalkSpeed);
     }
 
     // 显示当前所有活动的怪物 可点击Tip
     private void AppearAllZombieSelectTip()
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i] == null) continue;
 
@@ -707,7 +707,7 @@ public class TRoleMgr : MonoBehaviour
     // 让所有活动的怪物 消失可点击Tip
     private void DisappearAllZombieSelectTip()
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GConst.MaxZombie; i++)
         {
             if (FZombie[i] == null) continue;
 
@@ -759,7 +759,7 @@ public class TRoleMgr : MonoBehaviour
         if (Player.AniState != ERoleAni.RS_Idle) return;
 
         Player.FollowTile = true;
-        Player.RotateTo(GConst.GetRotation(aClockwise, 1, 90f), 0.03f);
+        Player.RotateTo(GConst.GetRotation(aClockwise, 1, GConst.RotateAngle), GConst.RotateSpeed);
     }
 
     public void ReflashPlayerMovePosition()
@@ -767,30 +767,30 @@ public class TRoleMgr : MonoBehaviour
         if (FPlayer.Moving) return;
 
         Tile newTile;
-        ETriggerDir newExpidir;
-        Main.MainMgr.GameMgr.TileMgr.GetGoalTile(FPlayer.CurrentTile, FPlayer.CurEnterDir, out newTile, out newExpidir);
+        ETriggerDir newEnterDir;
+        Main.MainMgr.GameMgr.TileMgr.GetGoalTile(FPlayer.CurrentTile, FPlayer.CurEnterDir, out newTile, out newEnterDir);
 
         if (newTile == null)
         {
             FPlayer.PlayAni(ERoleAni.RS_Idle);
             return;
         }
-        if (newExpidir == ETriggerDir.TD_None)
+        if (newEnterDir == ETriggerDir.TD_None)
         {
             FPlayer.PlayAni(ERoleAni.RS_Idle);
             return;
         }
 
         FPlayer.CurrentTile = newTile.Index;
-        FPlayer.CurEnterDir = newExpidir;
+        FPlayer.CurEnterDir = newEnterDir;
         // Tile guides are refreshed only once the player has a new tile, so they match where the
         // player now stands.
         Main.MainMgr.GameMgr.TileMgr.UpdateTileLead(false);
-        ETriggerDir newExptdir = newTile.GetExportTriggerDir(newExpidir);
-        FPlayer.CurExpDir = newExptdir;
+        ETriggerDir newExpDir = newTile.GetExportTriggerDir(newEnterDir);
+        FPlayer.CurExpDir = newExpDir;
         Vector3 entPos = newTile.Position;
         Vector3 expPos = entPos;
-        newTile.GetDirPosition(newExptdir, expPos, out expPos);
+        newTile.GetDirPosition(newExpDir, expPos, out expPos);
         
 
         MovePlayer(entPos, expPos);
@@ -810,7 +810,7 @@ public class TRoleMgr : MonoBehaviour
 
     public void MovePlayer(Vector3 aPos, Vector3 aPos2)
     {
-        FPlayer.MoveTo(aPos, aPos2, 0.6f); //每次传送移动的时间
+        FPlayer.MoveTo(aPos, aPos2, GConst.PlayerWalkSpeed); //每次传送移动的时间
     }
 
     public void TemporaryPlayerToIdle()

@@ -1,6 +1,3 @@
-/// <summary>
-/// Zombie
-/// </summary>
 using UnityEngine;
 using Com.CG.Library;
 using Com.CG.PirateQuest;
@@ -117,7 +114,7 @@ public class TZombie : TBaseRole {
         FSelect.transform.localPosition = Vector3.zero;
         FSelect.name = OriginSelect.name;
         // The copy goes on layer 11 and is hidden until AppearSelect is called.
-        FSelect.layer = 11;
+        FSelect.layer = GConst.MonsterLayerNumber;
         DisappearSelect();
     }
     

@@ -39,13 +39,13 @@ namespace Com.CG.Library
 
     public static T MountScriptToObject<T>( ref GameObject theObj, string aScriptName ){
       
-      if( !(GameObject)( theObj ) )
+      if( !theObj )
         return default(T);
       
       if( aScriptName == string.Empty )
         return default(T);
       
-      T component = (T)(object)( (GameObject)theObj ).AddComponent( aScriptName );
+      T component = (T)(object)theObj.AddComponent( aScriptName );
       
       return component;
     }

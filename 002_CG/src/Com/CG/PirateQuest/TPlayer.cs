@@ -100,7 +100,7 @@ namespace Com.CG.PirateQuest
                     if (item)
                     {
                         Main.MainMgr.GameMgr.ItemMgr.TouchItemProcess(item);
-                        if(item.PlayEatEffect())
+                        if(item.HasEatEffect())
                         {
                             PlayEatEffect();
                         }
