@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using Com.CG.PirateQuest;
 
 /// <summary>
 /// Builds the device-specific loading screen once and shows or hides it. IsLoading is true only
@@ -43,28 +44,28 @@ public class LoadingUIMgr : MonoBehaviour
         switch (Application.platform)
         {
         case RuntimePlatform.Android:
-            aLoadName           = Com.CG.PirateQuest.GConst.Res_Loading + Com.CG.PirateQuest.GConst.Pf_Android;
-            Camera.mainCamera.orthographicSize = Com.CG.PirateQuest.GConst.CameraSize_Android;
+            aLoadName           = GConst.Res_Loading + GConst.Pf_Android;
+            Camera.mainCamera.orthographicSize = GConst.CameraSize_Android;
             break;
         case RuntimePlatform.IPhonePlayer:
-            if (Screen.width == Com.CG.PirateQuest.GConst.ScreenSize_IPad) {
-                aLoadName       = Com.CG.PirateQuest.GConst.Res_Loading + Com.CG.PirateQuest.GConst.Pf_IPad;
-                Camera.mainCamera.orthographicSize = Com.CG.PirateQuest.GConst.CameraSize_IPad;
+            if (Screen.width == GConst.ScreenSize_IPad) {
+                aLoadName       = GConst.Res_Loading + GConst.Pf_IPad;
+                Camera.mainCamera.orthographicSize = GConst.CameraSize_IPad;
             }
             else {
-                aLoadName       = Com.CG.PirateQuest.GConst.Res_Loading + Com.CG.PirateQuest.GConst.Pf_IPhone;
-                Camera.mainCamera.orthographicSize = Com.CG.PirateQuest.GConst.CameraSize_IPhone;
+                aLoadName       = GConst.Res_Loading + GConst.Pf_IPhone;
+                Camera.mainCamera.orthographicSize = GConst.CameraSize_IPhone;
             }
             break;
         default:
-            aLoadName           = Com.CG.PirateQuest.GConst.Res_Loading + Com.CG.PirateQuest.GConst.Pf_IPad;
-            Camera.mainCamera.orthographicSize = Com.CG.PirateQuest.GConst.CameraSize_IPad;
+            aLoadName           = GConst.Res_Loading + GConst.Pf_IPad;
+            Camera.mainCamera.orthographicSize = GConst.CameraSize_IPad;
             break;
         }
 
         // Example path: "01.Art/UI/" + "Loading" + "_IPAD" gives "01.Art/UI/Loading_IPAD". If the
         // load fails, FLoadingObj stays null and every method below does nothing.
-        UnityEngine.Object aObject = Resources.Load(Com.CG.PirateQuest.GConst.Path_ResUI + aLoadName);
+        UnityEngine.Object aObject = Resources.Load(GConst.Path_ResUI + aLoadName);
         
         if (aObject != null) {
             // The z of -50 matches GoToOriginPosition, which restores this spot.

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using Com.CG.Library;
+using Com.CG.PirateQuest;
 
 /// <summary>
 /// LoginUIController
@@ -15,10 +17,10 @@ public class LoginUIController : MonoBehaviour
     private void Awake()
     {
         FUIObject = GameObject.Find("UIObject");
-        FSystem = Com.CG.Library.ObjectController.GetScriptFormObject<SystemMgr>("LoginObject");
+        FSystem = ObjectController.GetScriptFormObject<SystemMgr>("LoginObject");
         FUIManager = gameObject.GetComponent<UIManager>();
 
-        FUIManager.uiCameras[0].mask = 1 << 12;
+        FUIManager.uiCameras[0].mask = GConst.MainUILayer;
     }
 
     // **************************************
@@ -43,16 +45,16 @@ public class LoginUIController : MonoBehaviour
                 opName = "Options_Android";
                 sP1Name = "Story_P1_Android";
 
-                Camera.mainCamera.orthographicSize = 4.455f * 0.5f / 0.75f;
+                Camera.mainCamera.orthographicSize = GConst.CameraSize_Android;
                 break;
             case RuntimePlatform.IPhonePlayer:
-                if (Screen.width == 1024)
+                if (Screen.width == GConst.ScreenSize_IPad)
                 {
                     loginName = "LoginUI_IPAD";
                     opName = "Options_IPAD";
                     sP1Name = "Story_P1_IPAD";
 
-                    Camera.mainCamera.orthographicSize = 5.73f * 0.5f / 0.75f;
+                    Camera.mainCamera.orthographicSize = GConst.CameraSize_IPad;
                 }
                 else
                 {
@@ -60,7 +62,7 @@ public class LoginUIController : MonoBehaviour
                     opName = "Options_IPHONE";
                     sP1Name = "Story_P1_IPHONE";
 
-                    Camera.mainCamera.orthographicSize = 5.085f * 0.5f / 0.75f;
+                    Camera.mainCamera.orthographicSize = GConst.CameraSize_IPhone;
                 }
                 break;
             default:
@@ -68,7 +70,7 @@ public class LoginUIController : MonoBehaviour
                 opName = "Options_IPAD";
                 sP1Name = "Story_P1_IPAD";
 
-                Camera.mainCamera.orthographicSize = 5.73f * 0.5f / 0.75f;
+                Camera.mainCamera.orthographicSize = GConst.CameraSize_IPad;
                 break;
         }
 
@@ -242,7 +244,7 @@ public class LoginUIController : MonoBehaviour
 
         Main.MainMgr.PlaySoundOneShot("6011");
 
-        FUIManager.uiCameras[0].mask = 1 << 13;
+        FUIManager.uiCameras[0].mask = GConst.SubUILayer;
 
         FUIManager.ReplaceCamera(0, Camera.mainCamera);
 
@@ -253,7 +255,7 @@ public class LoginUIController : MonoBehaviour
 
     private void DisappearOption()
     {
-        FUIManager.uiCameras[0].mask = 1 << 12;
+        FUIManager.uiCameras[0].mask = GConst.MainUILayer;
 
         FUIManager.ReplaceCamera(0, Camera.mainCamera);
 

@@ -40,8 +40,8 @@ public class MyUIManager : MonoBehaviour
     private GameObject FOpBtnOnB = null;
     private GameObject FOpBtnOffB = null;
 
-    private PackedSprite[] FUIWinStar = new PackedSprite[3];
-    private GameObject[] FUIWinStarEft = new GameObject[3];
+    private PackedSprite[] FUIWinStar = new PackedSprite[GConst.MaxStageStar];
+    private GameObject[] FUIWinStarEft = new GameObject[GConst.MaxStageStar];
     private PackedSprite[] FUIWinKey = new PackedSprite[2];
     private PackedSprite[] FUIWinTime = new PackedSprite[4];
     private PackedSprite[] FUIWinScore = new PackedSprite[4];
@@ -72,13 +72,13 @@ public class MyUIManager : MonoBehaviour
     private PackedSprite[] FInGameBouns = new PackedSprite[4];
     private PackedSprite[] FInGameTime = new PackedSprite[5];
     private PackedSprite[] FInGameStage = new PackedSprite[5];
-    private PackedSprite[] FInGameItemBox = new PackedSprite[3];
-    private PackedSprite[] FInGameItem = new PackedSprite[3];
-    private UIButton[] FInGameBtnItem = new UIButton[3];
-    private PackedSprite[] FInGameItemSelect = new PackedSprite[3];
-    private PackedSprite[] FInGameItemCntW = new PackedSprite[3];
-    private PackedSprite[] FInGameItemCntR = new PackedSprite[3];
-    private PackedSprite[] FInGameItemGrow = new PackedSprite[3];
+    private PackedSprite[] FInGameItemBox = new PackedSprite[GConst.MaxPlayerBagItem];
+    private PackedSprite[] FInGameItem = new PackedSprite[GConst.MaxPlayerBagItem];
+    private UIButton[] FInGameBtnItem = new UIButton[GConst.MaxPlayerBagItem];
+    private PackedSprite[] FInGameItemSelect = new PackedSprite[GConst.MaxPlayerBagItem];
+    private PackedSprite[] FInGameItemCntW = new PackedSprite[GConst.MaxPlayerBagItem];
+    private PackedSprite[] FInGameItemCntR = new PackedSprite[GConst.MaxPlayerBagItem];
+    private PackedSprite[] FInGameItemGrow = new PackedSprite[GConst.MaxPlayerBagItem];
     private PackedSprite FInGameKeyGrow = null;
     private PackedSprite FInGameBonusGrow = null;
     private PackedSprite FInGameTimeGrow = null;
@@ -94,7 +94,7 @@ public class MyUIManager : MonoBehaviour
     private PackedSprite[] FInGameDragTime = new PackedSprite[2] { null, null };
     public Vector3 RotateBtnPos;
 
-    private GameObject[] FInGameTeachItemFinger = new GameObject[3];  
+    private GameObject[] FInGameTeachItemFinger = new GameObject[GConst.MaxPlayerBagItem];  
     private int FInGameTeachStep = 0;
     /// <summary>
     /// Tutorial progress for the item-use finger hint. ReflashTeachItemFinger shows the hint only
@@ -105,7 +105,7 @@ public class MyUIManager : MonoBehaviour
     private CalculateInfo FCalculateInfo = CalculateInfo.zero;
     private bool FClockwise = true;
 
-    #region MyUIManager state of the world
+    #region Fields
     private GameObject FUIObject = null;
 
     private UIManager FUIManager = null;
@@ -185,8 +185,7 @@ public class MyUIManager : MonoBehaviour
     void Awake() 
     {
         // If several cameras carry the GUI tag, the last one found becomes UICamera.
-        Camera[] TmpCameraArray = Camera.allCameras;
-        foreach(Camera obj in TmpCameraArray)
+        foreach (Camera obj in Camera.allCameras)
         {
             if (obj.tag != "Tag_GUICamera")
             {
@@ -208,11 +207,9 @@ public class MyUIManager : MonoBehaviour
         FItemFrame = new PackedSprite[MaxStockButton];
         FItemStack = new PackedSprite[MaxStockButton];
         FItemStackRed = new PackedSprite[MaxStockButton];
-        FItemPrice = new PackedSprite[3];
-        FStockRoomPlayerBouns = new PackedSprite[4];
+        FItemPrice = new PackedSprite[GConst.MaxNumber3];
+        FStockRoomPlayerBouns = new PackedSprite[GConst.MaxNumber4];
         FCurItemInfo = new ItemInfo[MaxStockButton];
-        // Array.Initialize runs the default constructor on struct elements. The slots stay at
-        // their default value until the stock room fills them.
         FCurItemInfo.Initialize();
 
         // Runs before LoadUI, because the stock room positions the text objects created here.
@@ -304,9 +301,10 @@ public class MyUIManager : MonoBehaviour
         string buycoinsName;
         
 
-        #region escapement
-        // Picks the prefab set and camera zoom by platform. iOS with a 1024-pixel-wide screen uses
-        // the iPad layout; all other platforms, including the editor, use the iPad layout too.
+        #region Platform prefab names
+        // Picks the prefab set and camera zoom by platform. Android uses the _Android prefabs, iOS
+        // uses _IPAD at 1024 px wide and _IPHONE otherwise, and every other platform, the editor
+        // included, uses _IPAD.
         switch (Application.platform)
         {
             case RuntimePlatform.Android:
@@ -320,12 +318,12 @@ public class MyUIManager : MonoBehaviour
                     stockName = "StockRoom_Android";
                     sP2Name = "Story_P2_Android";
                     buycoinsName = "BuyCoins_Android";
-                    UICamera.orthographicSize = 2.97f;
+                    UICamera.orthographicSize = GConst.CameraSize_Android;
                 }
                 break;
             case RuntimePlatform.IPhonePlayer:
                 {
-                    if (Screen.width == 1024.0f)
+                    if (Screen.width == GConst.ScreenSize_IPad)
                     {
                         pauseName = "Pause_IPAD";
                         winName = "Success_IPAD";
@@ -336,7 +334,7 @@ public class MyUIManager : MonoBehaviour
                         stockName = "StockRoom_IPAD";
                         sP2Name = "Story_P2_IPAD";
                         buycoinsName = "BuyCoins_IPAD";
-                        UICamera.orthographicSize = 3.82f;
+                        UICamera.orthographicSize = GConst.CameraSize_IPad;
                     }
                     else
                     {
@@ -349,7 +347,7 @@ public class MyUIManager : MonoBehaviour
                         stockName = "StockRoom_IPHONE";
                         sP2Name = "Story_P2_IPHONE";
                         buycoinsName = "BuyCoins_IPHONE";
-                        UICamera.orthographicSize = 3.39f;
+                        UICamera.orthographicSize = GConst.CameraSize_IPhone;
                     }
                 }
                 break;
@@ -365,7 +363,7 @@ public class MyUIManager : MonoBehaviour
                     stockName = "StockRoom_IPAD";
                     sP2Name = "Story_P2_IPAD";
                     buycoinsName = "BuyCoins_IPAD";
-                    UICamera.orthographicSize = 3.82f;
+                    UICamera.orthographicSize = GConst.CameraSize_IPad;
                 }
                 break;
         }
@@ -550,7 +548,7 @@ public class MyUIManager : MonoBehaviour
             FInGameGO = ObjectController.GetScriptFormObject<PackedSprite>(igName + "/GO");
             FInGameReady = ObjectController.GetScriptFormObject<PackedSprite>(igName + "/READY");
             
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < GConst.MaxPlayerBagItem; ++i)
             {
                 FInGameItemBox[i] = ObjectController.GetScriptFormObject<PackedSprite>(igName + "/ITEM_STASH_" + LetterAry[i]);
                 FInGameItem[i] = ObjectController.GetScriptFormObject<PackedSprite>(igName + "/Items_" + LetterAry[i]);
@@ -598,7 +596,7 @@ public class MyUIManager : MonoBehaviour
             // hidden one by one, because SetActiveRecursively(true) would show them again.
             FUIInGame.SetActiveRecursively(true);
 
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < GConst.MaxPlayerBagItem; ++i)
             {
                 if (FInGameItemSelect[i])
                 {
@@ -655,11 +653,11 @@ public class MyUIManager : MonoBehaviour
                 {
                     FBtnItem[i] = EZGUIUtil.SetUIButtonValueChangedDelegate(stockName + "/BTN_ITEM_SELECT/" 
                                                                                 + StockButtonName[i], ClickStockItemButton);
-                    // Calls .gameObject before the null check below, so a missing child throws
-                    // here before the LogError line is reached.
                     FBtnItem[i].gameObject.layer = (int)PhysicsLayer.LAYER_StockRoomUI;
                     FItemIcon[i] = ObjectController.GetScriptFormObject<PackedSprite>(stockName + "/StockRoom_Items/Items_" 
                                                                                 + LetterAry[i]);
+                    // Calls .gameObject before the null check below, so a missing child throws
+                    // here before the LogError line is reached.
                     FItemIcon[i].gameObject.layer = (int)PhysicsLayer.LAYER_StockRoomUI;
                     if (!FItemIcon[i])
                     {
@@ -770,11 +768,11 @@ public class MyUIManager : MonoBehaviour
             {
                 FStoreUI.transform.parent = FUIObject.transform;
             }
-            // Subscribes only when the store prefab exists. OnDestroy unsubscribes either way,
-            // which is harmless.
             FStoreUI.SetActiveRecursively(false);
 
             //添加到监听的事件
+            // Subscribes only when the store prefab exists. OnDestroy unsubscribes either way,
+            // which is harmless.
             Main.MainMgr.BuyCoinsSucceededEvent += new Main.BuyCoinsSuccessDelegate(OnBuyCoinsSucceeded);
         }
 
@@ -833,7 +831,7 @@ public class MyUIManager : MonoBehaviour
             return false;
         }
 
-        if (FCalculateState >= 3)
+        if (FCalculateState >= GConst.CalculateDoneState)
         {
             return false;
         }
@@ -864,7 +862,7 @@ public class MyUIManager : MonoBehaviour
                         FCalculateInfo.CurrentTime * 10;
         FCalculateInfo.CurrentScore = tmpScore;
         FCalculateInfo.GetStar = 0;
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < GConst.MaxStageStar; ++i)
         {
             // A star needs a score at or above its threshold, as TDataMgr.CalculateStage saves it.
             if (tmpScore >= FCurStageInfo.StarScore[i])
@@ -951,7 +949,7 @@ public class MyUIManager : MonoBehaviour
 
     void InitStar()
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < GConst.MaxStageStar; ++i)
         {
             FUIWinStar[i].Hide(true);
             FUIWinStarEft[i].SetActiveRecursively(false);
@@ -1061,7 +1059,7 @@ public class MyUIManager : MonoBehaviour
 
         FUIInGame.SetActiveRecursively(true);
 
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < GConst.MaxPlayerBagItem; ++i)
         {
             if (FInGameItemSelect[i])
             {
@@ -1303,7 +1301,7 @@ public class MyUIManager : MonoBehaviour
         }
         // The chest index comes from the button's parent name (Chest_A..C), not the button name.
         string tmpName = ((uiObj as UIButton).transform.parent).name;
-        int tmpIdx = GetNewArticleChestName(tmpName);
+        int tmpIdx = GetNewArticleChestIndex(tmpName);
         if (tmpIdx == -1)
         {
             return;
@@ -1372,7 +1370,7 @@ public class MyUIManager : MonoBehaviour
         FNewAtricleItemNum[tmpIdx + 1].Hide(isHide);
     }
 
-    int GetNewArticleChestName(string btnName)
+    int GetNewArticleChestIndex(string btnName)
     {
         for (int i = 0; i < NewArticleChestName.Length; ++i)
         {
@@ -1687,8 +1685,6 @@ public class MyUIManager : MonoBehaviour
         }
         milliSec /= 1000.0f;
         milliSec += tmp1;
-        // The computed digit is not written to any sprite.
-        int tmpT = (int)milliSec % 10;
     }
 
     public void SetStage(int stgIdx, int subIdx)
@@ -1968,7 +1964,7 @@ public class MyUIManager : MonoBehaviour
 
     void HideAllTeachItemFinger()
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < GConst.MaxPlayerBagItem; ++i)
         {
             HideTeachItemFinger(i);
         }
@@ -1993,13 +1989,12 @@ public class MyUIManager : MonoBehaviour
         
         // Only stage 4 has the item tutorial. It points at the bag slot holding item 19 unless
         // that item is used up or is already being aimed with.
-        int tmpStageID = Main.MainMgr.CurrentStageID;
-        switch (tmpStageID)
+        switch (Main.MainMgr.CurrentStageID)
         {
             case 4:
                 if (FInGameTeachStep == 0)
                 {
-                    tmpBagIdx = Main.MainMgr.DataMgr.FindItemFormPlayerBag(19);
+                    tmpBagIdx = Main.MainMgr.DataMgr.FindItemFormPlayerBag((int)EItemKind.IK_Bomb);
                     tmpItemCount = Main.MainMgr.DataMgr.GetPlayerBagItemCount(tmpBagIdx);
                     if (tmpItemCount == 0)
                     {
@@ -2148,11 +2143,11 @@ public class MyUIManager : MonoBehaviour
         {
             Main.MainMgr.UsedTempStageInfo = false;
             Main.MainMgr.TempStageInfo = StageInfo.zero;
-            Main.MainMgr.CurrentStageID = (byte)(0);
+            Main.MainMgr.CurrentStageID = 0;
             Main.MainMgr.LastSelectClass = 0;
 
 
-            if (FCurStageInfo.Class == 6)
+            if (FCurStageInfo.Class == GConst.MaxClass)
             {
                 if (FUIWin)
                 {
@@ -2385,7 +2380,7 @@ public class MyUIManager : MonoBehaviour
         BitNumber3 tmpBitNumber = BitNumber3.zero;
 
         GConst.TransformNumber(val, out tmpBitNumber);
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < GConst.MaxNumber3; ++i)
         {
             if (FItemPrice[i])
             {
@@ -2399,7 +2394,7 @@ public class MyUIManager : MonoBehaviour
         BitNumber4 tmpBitNumber = BitNumber4.zero;
 
         GConst.TransformNumber(val, out tmpBitNumber);
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < GConst.MaxNumber4; ++i)
         {
             if (FStockRoomPlayerBouns[i])
             {
@@ -2957,7 +2952,7 @@ public class MyUIManager : MonoBehaviour
         {
             case RuntimePlatform.IPhonePlayer:
                 {
-                    if (Screen.width == 1024.0f)
+                    if (Screen.width == GConst.ScreenSize_IPad)
                     {
                         FFontObjTitle.transform.position += tmpV1;
                         FFontObjDescant.transform.position += tmpV1;

@@ -16,7 +16,6 @@ public class SystemMgr : MonoBehaviour
 
     void Awake()
     {
-        FPlayLogoTime = 0f;
         FPlayLogoTime = 0.05f; //0.05s make sure app already init complete.
         Debug.Log("FPlayLogoTime");
         
