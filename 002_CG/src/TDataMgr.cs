@@ -24,8 +24,8 @@ public class TDataMgr : MonoBehaviour {
 		
 		// Six class slots are built here, and InitClassInfoEx counts classes 1 to 6 into them.
 		// This array must exist before any class query.
-		FClassInfoEx=new ClassInfoEx[6];
-		for(int i=0;i<6;i++){
+		FClassInfoEx=new ClassInfoEx[GConst.MaxClass];
+		for(int i=0;i<GConst.MaxClass;i++){
 			FClassInfoEx[i]=ClassInfoEx.zero;
 		}
 		
@@ -75,7 +75,7 @@ public class TDataMgr : MonoBehaviour {
 		}
 	}
 	private void InitClassInfoEx(){
-		for(int i=0;i<6;i++){
+		for(int i=0;i<GConst.MaxClass;i++){
 			for(int j=0;j<StageData.Data.Length;j++){
 				if(StageData.Data[j].Class!=(i+1)){
 					continue;
@@ -322,7 +322,7 @@ public class TDataMgr : MonoBehaviour {
 		// + 150 = 350, and each StarScore threshold at or below 350 adds one star, up to 3.
 		aScore=aKey*100+secTime*10;
 		aStar=0;
-		for(int i=0;i<3;i++){
+		for(int i=0;i<GConst.MaxStageStar;i++){
 			if(aScore>=stageInfo.StarScore[i]){
 				aStar++;
 			}
@@ -544,7 +544,7 @@ public class TDataMgr : MonoBehaviour {
 	public int FindEmptyPlayerItem(){
 		// The player item list is scanned over its first 15 slots, with ID 0 marking an empty
 		// slot.
-		for(int i=0;i<15;i++){
+		for(int i=0;i<GConst.MaxPlayerItem;i++){
 			if(PSave.Item[i].ID==0){
 				return i;
 			}
@@ -553,7 +553,7 @@ public class TDataMgr : MonoBehaviour {
 	}
 	
 	public int FindPlayerItem(int aID){
-		for(int i=0;i<15;i++){
+		for(int i=0;i<GConst.MaxPlayerItem;i++){
 			if(PSave.Item[i].ID==aID){
 				return i;
 			}
@@ -561,7 +561,7 @@ public class TDataMgr : MonoBehaviour {
 		return -1;
 	}
 	public PlayerItem FindPlayerItemInfo(int aID){
-		for(int i=0;i<15;i++){
+		for(int i=0;i<GConst.MaxPlayerItem;i++){
 			if(PSave.Item[i].ID==aID){
 				return PSave.Item[i];
 			}
@@ -579,7 +579,7 @@ public class TDataMgr : MonoBehaviour {
 	}
 	public int GetPlayerUnlockItemCount(){
 		int tmpC=0;
-		for(int i=0;i<15;i++){
+		for(int i=0;i<GConst.MaxPlayerItem;i++){
 			if(PSave.Item[i].ID==0){
 				continue;
 			}
@@ -597,9 +597,7 @@ public class TDataMgr : MonoBehaviour {
 	/// duplicate and free-slot checks run before the item lookup.
 	/// </summary>
 	public bool AddItemToPlayerBag(int aID){
-		bool isInBag=IsItemInBag(aID);
-		
-		if(isInBag){
+		if(IsItemInBag(aID)){
 			return false;
 		}
 		
@@ -652,14 +650,14 @@ public class TDataMgr : MonoBehaviour {
 			return 0;
 		}
 		// The loadout has 3 slots, and 0 marks an empty one. Out-of-range indices read as empty.
-		if(aIdx>=3){
+		if(aIdx>=GConst.MaxPlayerBagItem){
 			return 0;
 		}
 		
 		return PSave.UseItem[aIdx];
 	}
 	public bool IsItemInBag(int aID){
-		for(int i=0;i<3;i++){
+		for(int i=0;i<GConst.MaxPlayerBagItem;i++){
 			if(PSave.UseItem[i]==aID){
 				return true;
 			}
@@ -667,7 +665,7 @@ public class TDataMgr : MonoBehaviour {
 		return false;
 	}
 	public int FindItemFormPlayerBag(int aID){
-		for(int i=0;i<3;i++){
+		for(int i=0;i<GConst.MaxPlayerBagItem;i++){
 			if(PSave.UseItem[i]==aID){
 				return i;
 			}
@@ -689,7 +687,7 @@ public class TDataMgr : MonoBehaviour {
 		return true;
 	}
 	public int FindEmptyInPlayerBag(){
-		for(int i=0;i<3;i++){
+		for(int i=0;i<GConst.MaxPlayerBagItem;i++){
 			if(PSave.UseItem[i]==0){
 				return i;
 			}
@@ -734,8 +732,7 @@ public class TDataMgr : MonoBehaviour {
 	
 	public void UnlockAllPlayerStage(){
 		for(int i=0;i<StageData.Data.Length;i++){
-			int tmpID=StageData.Data[i].ID;
-			UnlockPlayerStage(tmpID);
+			UnlockPlayerStage(StageData.Data[i].ID);
 		}
 	}
 	public bool UnlockPlayerStage(int stageID){
@@ -885,7 +882,7 @@ public class TDataMgr : MonoBehaviour {
 			if(PSave.Stage[i].Star==0){
 				continue;
 			}
-			tmpStar+=(int)PSave.Stage[i].Star;
+			tmpStar+=PSave.Stage[i].Star;
 		}
 		return tmpStar;
 	}

@@ -19,7 +19,7 @@ namespace Com.CG.PirateQuest
         {
             // Each instance gets its own array. Copying the struct copies only the array
             // reference, so copies share their digits.
-            Num     = new int[3];
+            Num     = new int[GConst.MaxNumber3];
 
             for (int i = 0; i < Num.Length; i++) {
                 Num[i] = 0;
@@ -51,7 +51,7 @@ namespace Com.CG.PirateQuest
         /// <param name='val'>Value.</param>
         public BitNumber4(int val)
         {
-            Num     = new int[4];
+            Num     = new int[GConst.MaxNumber4];
             
             for (int i = 0; i < Num.Length; i++) {
                 Num[i] = 0;
@@ -137,11 +137,11 @@ namespace Com.CG.PirateQuest
             MZombie         = 0;
             // The 15 slots match GConst.MaxStageItem and the 3 star scores match
             // GConst.MaxStageStar. The constructor argument is ignored.
-            ItemNum         = new int[15];
+            ItemNum         = new int[GConst.MaxStageItem];
             for (int i = 0; i < ItemNum.Length; i++) {
                 ItemNum[i]  = 0;
             }
-            StarScore       = new int[3];
+            StarScore       = new int[GConst.MaxStageStar];
             for (int i = 0; i < StarScore.Length; i++) {
                 StarScore[i] = 0;
             }
@@ -177,7 +177,7 @@ namespace Com.CG.PirateQuest
         {
             // The 300 slots match GConst.MaxAllStage. Each slot comes from StageInfo.zero, so no
             // two stages share the same ItemNum or StarScore arrays.
-            Data        = new StageInfo[300];
+            Data        = new StageInfo[GConst.MaxAllStage];
 
             for (int i = 0; i < Data.Length; i++) {
                 Data[i] = StageInfo.zero;
@@ -249,7 +249,7 @@ namespace Com.CG.PirateQuest
         public ItemInfoAry(int val)
         {
             // The 30 slots match GConst.MaxItemData.
-            Data        = new ItemInfo[30];
+            Data        = new ItemInfo[GConst.MaxItemData];
             
             for (int i = 0; i < Data.Length; i++) {
                 Data[i] = ItemInfo.zero;
@@ -461,7 +461,7 @@ namespace Com.CG.PirateQuest
             UseEffect           = true;
             Bonus               = GConst.SaveBounsCode;
             // Sized to GConst.MaxAllStage. In a fresh save only stage index 0 is unlocked.
-            Stage               = new PlayerStage[300];
+            Stage               = new PlayerStage[GConst.MaxAllStage];
             for (int i = 0; i < Stage.Length; i++) {
                 Stage[i] = PlayerStage.zero;
                 
@@ -471,11 +471,11 @@ namespace Com.CG.PirateQuest
             }
             // The 15 items match GConst.MaxPlayerItem, and the 3 UseItem slots below match
             // GConst.MaxPlayerBagItem.
-            Item                = new PlayerItem[15];
+            Item                = new PlayerItem[GConst.MaxPlayerItem];
             for (int i = 0; i < Item.Length; i++) {
                 Item[i]         = PlayerItem.zero;
             }
-            UseItem             = new int[3];
+            UseItem             = new int[GConst.MaxPlayerBagItem];
             for (int i = 0; i < UseItem.Length; i++) {
                 UseItem[i]      = 0;
             }
@@ -517,7 +517,7 @@ namespace Com.CG.PirateQuest
 
         public CalculateInfo(int val)
         {
-            RemainderTime   = new byte[4];
+            RemainderTime   = new byte[GConst.MaxNumber4];
             for (int i = 0; i < RemainderTime.Length; i++) {
                 RemainderTime[i] = 0;
             }
@@ -525,7 +525,7 @@ namespace Com.CG.PirateQuest
             for (int i = 0; i < Key.Length; i++) {
                 Key[i]      = 0;
             }
-            Score           = new byte[4];
+            Score           = new byte[GConst.MaxNumber4];
             for (int i = 0; i < Score.Length; i++) {
                 Score[i]    = 0;
             }

@@ -342,9 +342,7 @@ namespace Com.CG.PirateQuest
                     return new Vector3(0.7f, 0.25f, -0.5f);
                 }
                 else {
-                    // The y value here comes from PlayerWalkSpeed (0.6), so changing the walk
-                    // speed moves this text.
-                    return new Vector3(0.7f, PlayerWalkSpeed, -0.5f);
+                    return new Vector3(0.7f, 0.6f, -0.5f);
                 }
             default:
                 return new Vector3(0.7f, 0.25f, -0.5f);
