@@ -87,7 +87,7 @@ public class AudioManager : MonoBehaviour {
         AudioClip clip = FindSound(soundName);
         if (!clip)                   {return -1;}
         int idx = GetEmptyAudioSource();
-        // When all 15 sources are busy the sound is dropped and −1 is returned.
+        // When all 15 sources are busy the sound is dropped and -1 is returned.
         if (idx < 0)                 {return -1;}
 
         FSound[idx].clip         = clip;
@@ -127,7 +127,6 @@ public class AudioManager : MonoBehaviour {
     {
         for (int i=0; i<FSound.Length; i++) {
             if (FSound[i].clip                &&
-                FSound[i].clip           &&
                 FSound[i].isPlaying)                    {FSound[i].Stop();}
         }
     }
@@ -140,7 +139,7 @@ public class AudioManager : MonoBehaviour {
         FMusic.loop        = true;
     }
 
-    public bool SetAndMainMusic(string musicName)
+    public bool SetMainMusic(string musicName)
     {
         if (!FMusic) {InitMainMusic();}
 
@@ -176,7 +175,6 @@ public class AudioManager : MonoBehaviour {
             // one in index order is used.
             if (!FSound[i].clip || 
                  FSound[i].clip                                 &&
-                 FSound[i].clip                    &&
              !FSound[i].isPlaying)                      {return i;}
         }
         return -1;

@@ -109,7 +109,7 @@ public class Main : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         Main.MainMgr = this;
         Self = gameObject;
@@ -335,7 +335,7 @@ public class Main : MonoBehaviour
                 AdFacadeMgr.iOSBannerType = AdMobBannerType.BANNER;
                 break;
             case RuntimePlatform.IPhonePlayer:
-                if (Screen.width == 1024)
+                if (Screen.width == GConst.ScreenSize_IPad)
                 {
                     AdFacadeMgr.androidBannerType = AdMobAndroidAd.Banner320x50;
                     AdFacadeMgr.iOSBannerType = AdMobBannerType.BANNER90;
@@ -555,7 +555,7 @@ public class Main : MonoBehaviour
     /// <summary>
     /// Start playing background music
     /// </summary>
-    public void PlayerMusic()
+    public void PlayMusic()
     {
         FAudioMgr.PlayMusic();
     }
@@ -580,12 +580,12 @@ public class Main : MonoBehaviour
     /// </summary>
     public void SetMusicAndPlay(string musicName)
     {
-        if (!FAudioMgr.SetAndMainMusic(musicName))
+        if (!FAudioMgr.SetMainMusic(musicName))
         {
             return;
         }
 
-        PlayerMusic();
+        PlayMusic();
     }
 
     /// <summary>
@@ -606,57 +606,57 @@ public class Main : MonoBehaviour
         switch (sceneName)
         {
             case "MainMenu":
-                hasSetMusic = FAudioMgr.SetAndMainMusic("6007");
+                hasSetMusic = FAudioMgr.SetMainMusic("6007");
                 break;
             case "Stage":
-                hasSetMusic = FAudioMgr.SetAndMainMusic("6008");
+                hasSetMusic = FAudioMgr.SetMainMusic("6008");
 
                 break;
             case "WaterWorld":
                 if (classID == 1)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6058_1133_2");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6058_1133_2");
                 }
                 else if (classID == 2)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6058_1514_1");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6058_1514_1");
                     
                 }
                 else
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6058");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6058");
                 }
                 break;
             case "Cliff":
                 if (classID == 3)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6009_1508_1");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6009_1508_1");
                 }
                 else if (classID == 4)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6009_1113_1");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6009_1113_1");
                 }
                 else
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6009");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6009");
                 }
                 break;
             case "Cave":
                 if (classID == 5)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6010_1101_1");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6010_1101_1");
                 }
                 else if (classID == 6)
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6010_1509_1");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6010_1509_1");
                 }
                 else
                 {
-                    hasSetMusic = FAudioMgr.SetAndMainMusic("6010");
+                    hasSetMusic = FAudioMgr.SetMainMusic("6010");
                 }
                 break;
             default:
-                hasSetMusic = FAudioMgr.SetAndMainMusic("6007");
+                hasSetMusic = FAudioMgr.SetMainMusic("6007");
                 break;
         }
 
@@ -665,7 +665,7 @@ public class Main : MonoBehaviour
             return;
         }
 
-        PlayerMusic();
+        PlayMusic();
     }
 
     /// <summary>
