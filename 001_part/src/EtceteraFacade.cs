@@ -14,14 +14,12 @@ public class EtceteraFacade : MonoBehaviour
     public enum SysLanguage { Zh_hant, Zh_hans, English, Japan, Korea }
     #endregion
 
-    #region DefineKeepMin3Define
-    #region Define_KeepMin3Define
+    #region Language codes
     private const string ZH_HANT = "zh-hant";
     private const string ZH_HANS = "zh-hans";
     private const string ENGLISH = "en";
     private const string JAPAN = "ja";
     private const string KOREA = "ko";
-    #endregion
     #endregion
 
     /// <summary>

@@ -80,10 +80,10 @@ public class ResourceStringManager : MonoBehaviour
 			foreach( XmlNode _xn in _xmlList )
 			{
 				string _strKey = _xn.Attributes["name"].Value;
-				uint _undKey = uint.Parse( _strKey.Substring(1));
+				uint _uintKey = uint.Parse( _strKey.Substring(1));
 				// A missing name, a non-numeric id or a duplicate id throws and stops the loop.
 				// Entries added before it stay.
-				FDic.Add(_undKey,_xn.InnerText);
+				FDic.Add(_uintKey,_xn.InnerText);
 			}
 		}catch {
 			Debug.LogError("解析" + ta.name + "錯誤, 國際化字串無法使用.");

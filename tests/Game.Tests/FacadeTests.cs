@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The platform facades on Android reaching their stand-ins and coming back through their events
-/// (issue 7): store, native dialogs and social.
+/// The platform facades on Android reaching their stand-ins and coming back through their events:
+/// store, native dialogs and social.
 /// </summary>
 public class FacadeTests : World
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Items from the bag, the pause screen and the stock room (issue 8 jobs 7, 8 and 9), and the bag
+/// Items from the bag, the pause screen and the stock room, and the bag
 /// and bonus rules they rest on. A fresh save owns one bomb, one drag-camera and one key-tip, and
 /// its bag is empty until the stock room equips them.
 /// </summary>
@@ -56,7 +56,7 @@ public class ItemShopTests : World
         return string.Concat("ABDE".Select(c => GameObject.Find("TIME_GROUP/Numbers_Red_" + c).GetComponent<PackedSprite>().CurAnimIndex));
     }
 
-    // Job 7: tapping a slot then a target uses the item.
+    // Tapping a slot then a target uses the item.
     [Fact]
     public void BombFromTheBagBreaksTheRock()
     {
@@ -194,7 +194,7 @@ public class ItemShopTests : World
         Assert.Equal("-", Frame("BTN_ITEM_SELECT/Item_Select_Small_A"));
     }
 
-    // Job 8: the pause screen stops the clock; back to game runs it again.
+    // The pause screen stops the clock; back to game runs it again.
     [Fact]
     public void PauseStopsTheClock()
     {
@@ -256,7 +256,7 @@ public class ItemShopTests : World
         Assert.NotNull(GameObject.Find("Stage_Android/Stage_1/BTN_Stage"));
     }
 
-    // Job 9: names from the string table, equipping from both pages, the HUD shows the new bag.
+    // Names from the string table, equipping from both pages, the HUD shows the new bag.
     [Fact]
     public void StockRoomEquipsFromBothPagesAndTheHudShowsTheBag()
     {
