@@ -158,10 +158,10 @@ public class EtceteraAndroidManager : PluginEventManager<EtceteraAndroidManager>
 	public static event Action<string> promptFinishedWithTextEvent;
 	public static event Action promptCancelledEvent;
 
-	internal void alertButtonClicked(string positiveButton)
+	internal void alertButtonClicked(string buttonTitle)
 	{
 		if (alertButtonClickedEvent != null)
-			alertButtonClickedEvent(positiveButton);
+			alertButtonClickedEvent(buttonTitle);
 	}
 
 	internal void alertCancelled()

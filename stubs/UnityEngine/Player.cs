@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's own loop (UnityEngine): the entry the host and the tests drive.
-// Frame order: Starts, physics step, Update, coroutines and Invokes, LateUpdate, end of frame
+// Frame order: Starts, physics step, Update, Invokes and coroutines, LateUpdate, end of frame
 // (destroys, pending level load), input cleared. Also the host's settings and a text screen.
 using System;
 using System.Collections.Generic;
@@ -114,7 +114,7 @@ namespace UnityEngine
             Input.FButtonUp[button] = true;
         }
 
-        /// <summary>Key pressed in the next frame (GetKeyDown and GetKey).</summary>
+        /// <summary>Key pressed in the next frame (GetKeyDown).</summary>
         public static void KeyDown(KeyCode key) { Input.FKeysDown.Add(key); }
 
         /// <summary>Value of Input.GetAxis(name) in the next frame (e.g. "Mouse X").</summary>
